@@ -1,0 +1,5 @@
+public enum CollectionItemType
+{
+    Qidianzhuangzhi = 0,
+    Tuijinzhuangzhi = 1
+}

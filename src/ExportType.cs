@@ -1,0 +1,10 @@
+public enum ExportType
+{
+    GoogleFree,
+    GooglePaid,
+    AmazonFree,
+    AmazonPaid,
+    HuaWeiFree,
+    HuaWeiPaid,
+    ApplePay,
+}

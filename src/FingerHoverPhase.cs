@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum FingerHoverPhase
+{
+    None,
+    Enter,
+    Exit
+}

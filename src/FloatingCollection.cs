@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class FloatingCollection : BaseFloatingCollection {
+
+    public float dispearTime = 0.2f;
+
+    public override void OnHandTouch() {
+        App.MgrTool.TweenShake(gameObject);
+    }
+
+    public override void OnItemArrived() {
+        transform.GetComponentInParent<BaseBoatController>().CreateCollectedFX();
+        PlayerStatus._instance.PlayKaixinAnimator();
+        Destroy(gameObject,dispearTime);
+    }
+
+	public override void OnItemArrived (Collider coll)
+	{
+        App.MgrTool.YieldMethod(dispearTime, () =>
+        {
+            coll.transform.GetComponentInParent<BaseBoatController>().CreateCollectedFX();
+            PlayerStatus._instance.PlayKaixinAnimator();
+            coll.transform.GetComponent<Rigidbody>().AddForce(Vector3.down * 5);
+            gameObject.SetActive(false);
+            App.MgrAudio.MultPlay("indextouch");
+        });
+	}
+	public override void OnTargetArrived ()
+	{
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class Scene6Zhangyu : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}
