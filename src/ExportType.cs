@@ -7,4 +7,5 @@ public enum ExportType
     HuaWeiFree,
     HuaWeiPaid,
     ApplePay,
+    ApkApi,
 }

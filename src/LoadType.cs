@@ -1,0 +1,6 @@
+public enum LoadType
+{
+    StreamAsync,
+    StreamFadeAsync,
+    LoadingCacheStreamFadeAsync,
+}

@@ -1,0 +1,8 @@
+public enum ScreenTouchType
+{
+    MainGame,
+    ZhangyuBattle,
+    Interactive,
+    GameOver,
+    NoTouch,
+}

@@ -1,0 +1,6 @@
+public enum XipanyuStatus
+{
+    Forward,
+    Back,
+    Idle,
+}

@@ -1,0 +1,5 @@
+// Stand-in for Liquid Physics 2D's LPRaycastModes (physics engine: plain stand-in).
+public enum LPRaycastModes
+{
+    HitEverything
+}

@@ -1,0 +1,18 @@
+// Stand-in for Unity's Debug (engine stand-in, no renderer): logs print to the console, drawing is dropped.
+using System;
+
+namespace UnityEngine
+{
+    public static class Debug
+    {
+        public static void Log(object message) { Console.WriteLine(message); }
+
+        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
+
+        public static void LogError(object message) { Console.WriteLine("Error: " + message); }
+
+        public static void LogException(Exception exception) { Console.WriteLine("Exception: " + exception); }
+
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
+    }
+}

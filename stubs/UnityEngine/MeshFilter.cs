@@ -1,0 +1,19 @@
+// Stand-in for Unity's MeshFilter (engine stand-in: holds the object's mesh).
+namespace UnityEngine
+{
+    public class MeshFilter : Component
+    {
+        public Mesh sharedMesh;
+
+        public Mesh mesh
+        {
+            get
+            {
+                if (sharedMesh == null)
+                    sharedMesh = new Mesh();
+                return sharedMesh;
+            }
+            set { sharedMesh = value; }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for Unity's NetworkReachability (engine stand-in, no renderer).
+namespace UnityEngine
+{
+    public enum NetworkReachability
+    {
+        NotReachable,
+        ReachableViaCarrierDataNetwork,
+        ReachableViaLocalAreaNetwork
+    }
+}

@@ -1,0 +1,25 @@
+// Stand-in for Unity's Collider2D (engine stand-in: a world box from the transform, z ignored, no contact resolution).
+namespace UnityEngine
+{
+    public abstract class Collider2D : Behaviour
+    {
+        public bool isTrigger;
+        public Vector2 offset;
+
+        public Rigidbody2D attachedRigidbody
+        {
+            get
+            {
+                for (Transform t = transform; t != null; t = t.parent)
+                {
+                    Rigidbody2D rb = t.GetComponent<Rigidbody2D>();
+                    if (rb != null)
+                        return rb;
+                }
+                return null;
+            }
+        }
+
+        internal abstract Bounds WorldBounds();
+    }
+}

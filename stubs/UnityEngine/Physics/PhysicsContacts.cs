@@ -1,0 +1,118 @@
+// Stand-in for the contact bookkeeping inside Unity's physics: overlapping collider pairs and their Enter/Stay/Exit messages.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    internal sealed class PhysicsContacts
+    {
+        internal struct Shape
+        {
+            public readonly Component collider, body;
+            public readonly bool dynamic, trigger;
+            public readonly Bounds box;
+            public readonly Func<object> collision;
+
+            public Shape(Component collider, Component body, bool dynamic, bool trigger, Bounds box, Func<object> collision)
+            {
+                this.collider = collider;
+                this.body = body;
+                this.dynamic = dynamic;
+                this.trigger = trigger;
+                this.box = box;
+                this.collision = collision;
+            }
+        }
+
+        private sealed class Pair
+        {
+            public Shape a, b;
+            public bool trigger, seen;
+        }
+
+        private readonly Dictionary<long, Pair> m_Pairs = new Dictionary<long, Pair>();
+        private readonly string m_Suffix;
+        private readonly int m_Dims;
+        private readonly bool m_ExitOnDisable;
+
+        public PhysicsContacts(string suffix, int dims, bool exitOnDisable)
+        {
+            m_Suffix = suffix;
+            m_Dims = dims;
+            m_ExitOnDisable = exitOnDisable;
+        }
+
+        public void Step(List<Shape> shapes)
+        {
+            List<KeyValuePair<string, Pair>> events = new List<KeyValuePair<string, Pair>>();
+            HashSet<Component> live = new HashSet<Component>();
+            foreach (Shape s in shapes)
+                live.Add(s.collider);
+            foreach (Pair p in m_Pairs.Values)
+                p.seen = false;
+
+            for (int i = 0; i < shapes.Count; i++)
+            {
+                for (int j = i + 1; j < shapes.Count; j++)
+                {
+                    Shape a = shapes[i], b = shapes[j];
+                    bool trigger = a.trigger || b.trigger;
+                    if ((a.body == null && b.body == null) || (a.body != null && ReferenceEquals(a.body, b.body)))
+                        continue;
+                    if ((!trigger && !a.dynamic && !b.dynamic) || !Overlap(a.box, b.box))
+                        continue;
+                    if (a.collider.GetInstanceID() > b.collider.GetInstanceID())
+                    {
+                        Shape t = a; a = b; b = t;
+                    }
+                    long key = ((long)a.collider.GetInstanceID() << 32) | (uint)b.collider.GetInstanceID();
+                    Pair p;
+                    bool known = m_Pairs.TryGetValue(key, out p);
+                    if (!known)
+                        m_Pairs[key] = p = new Pair { trigger = trigger };
+                    p.a = a;
+                    p.b = b;
+                    p.seen = true;
+                    events.Add(new KeyValuePair<string, Pair>(known ? "Stay" : "Enter", p));
+                }
+            }
+
+            foreach (KeyValuePair<long, Pair> kv in new List<KeyValuePair<long, Pair>>(m_Pairs))
+            {
+                Pair p = kv.Value;
+                if (p.seen)
+                    continue;
+                m_Pairs.Remove(kv.Key);
+                bool gone = !p.a.collider || !p.b.collider;
+                bool disabled = !live.Contains(p.a.collider) || !live.Contains(p.b.collider);
+                if (!gone && (m_ExitOnDisable || !disabled))
+                    events.Add(new KeyValuePair<string, Pair>("Exit", p));
+            }
+
+            foreach (KeyValuePair<string, Pair> e in events)
+            {
+                string message = (e.Value.trigger ? "OnTrigger" : "OnCollision") + e.Key + m_Suffix;
+                Send(message, e.Value, e.Value.a, e.Value.b);
+                Send(message, e.Value, e.Value.b, e.Value.a);
+            }
+        }
+
+        private bool Overlap(Bounds a, Bounds b)
+        {
+            Vector3 amin = a.min, amax = a.max, bmin = b.min, bmax = b.max;
+            return amin.x <= bmax.x && bmin.x <= amax.x && amin.y <= bmax.y && bmin.y <= amax.y
+                && (m_Dims == 2 || (amin.z <= bmax.z && bmin.z <= amax.z));
+        }
+
+        private static void Send(string message, Pair p, Shape self, Shape other)
+        {
+            if (!self.collider || !other.collider)
+                return;
+            object arg = p.trigger ? other.collider : other.collision();
+            GameObject go = self.collider.gameObject;
+            go.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
+            if (self.body && self.body.gameObject != go)
+                self.body.gameObject.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
+        }
+    }
+}
