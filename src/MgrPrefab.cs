@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class MgrPrefab : MonoBehaviour
 {
-    //家长锁：答对后执行 onPass
+    //家长锁：按对数字后执行 onPass
     public NumLockView CreateNumLockView(Action onPass)
     {
         NumLockView view = new GameObject("NumLockView").AddComponent<NumLockView>();
