@@ -11,11 +11,11 @@ public class FadeScene : MonoBehaviour
         get { return App.Get<FadeScene>(); }
     }
 
-    //从 alpha 开始，每秒变化 speed
-    public void Init(float alpha, float speed)
+    //从 alpha 开始渐变：time > 0 时在 time 秒内变黑，time < 0 时在 -time 秒内变亮
+    public void Init(float alpha, float time)
     {
         this.alpha = alpha;
-        m_Speed = speed;
+        m_Speed = 1f / time;
     }
 
     void Update()

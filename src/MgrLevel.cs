@@ -26,7 +26,7 @@ public class MgrLevel : MonoBehaviour
         }
         if (fade)
         {
-            FadeScene.Fade.Init(FadeScene.Fade.alpha, 1f / FadeTime);
+            FadeScene.Fade.Init(FadeScene.Fade.alpha, FadeTime);
             yield return new WaitForSeconds(FadeTime);
         }
         SceneManager.LoadScene(name);
@@ -34,7 +34,7 @@ public class MgrLevel : MonoBehaviour
         m_Loading = false;
         if (fade)
         {
-            FadeScene.Fade.Init(1f, -1f / FadeTime);
+            FadeScene.Fade.Init(1f, -FadeTime);
         }
     }
 }

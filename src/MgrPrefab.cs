@@ -10,4 +10,56 @@ public class MgrPrefab : MonoBehaviour
         view.Init(onPass);
         return view;
     }
+
+    //购买界面：购买成功后执行 onUnlock
+    public UnlockView CreateUnlockView(Action onUnlock, UnlockView.CloseMode closeMode = UnlockView.CloseMode.ReturnTitle, Action cancelHandle = null)
+    {
+        GameObject go = CreateView("UnlockView");
+        UnlockView view = go.AddComponent<UnlockView>();
+        view._Buy = AddChild(go, "Buy", new Vector3(0f, -0.3f, 0f), true);
+        view._Close = AddChild(go, "Close", new Vector3(1.4f, 0.7f, 0f), true);
+        view.Init(onUnlock, closeMode, cancelHandle);
+        return view;
+    }
+
+    //无网络提示
+    public NoNetwork CreateNoNetwork(UnlockView.CloseMode closeMode = UnlockView.CloseMode.ReturnTitle, Action cancelHandle = null)
+    {
+        GameObject go = CreateView("NoNetwork");
+        NoNetwork view = go.AddComponent<NoNetwork>();
+        view._Close = AddChild(go, "Close", new Vector3(1.4f, 0.7f, 0f), true);
+        view._Chinese = AddChild(go, "Chinese", Vector3.zero, false);
+        view._English = AddChild(go, "English", Vector3.zero, false);
+        view.Init(closeMode, cancelHandle);
+        return view;
+    }
+
+    //界面根物体：自带只看 UI 层的正交 UI 相机，放在场景之外
+    GameObject CreateView(string name)
+    {
+        GameObject go = new GameObject(name);
+        go.layer = LayerMask.NameToLayer("UI");
+        go.transform.position = new Vector3(0f, 0f, -1000f);
+        Camera cam = go.AddComponent<Camera>();
+        cam.orthographic = true;
+        cam.orthographicSize = 1f;
+        cam.cullingMask = 1 << go.layer;
+        go.AddComponent<UICamera>();
+        return go;
+    }
+
+    //界面子物体，按钮带碰撞体以接收点击
+    GameObject AddChild(GameObject view, string name, Vector3 pos, bool button)
+    {
+        GameObject go = new GameObject(name);
+        go.layer = view.layer;
+        go.transform.SetParent(view.transform, false);
+        go.transform.localPosition = pos + Vector3.forward;
+        go.transform.localScale = Vector3.one * 0.4f;
+        if (button)
+        {
+            go.AddComponent<BoxCollider>();
+        }
+        return go;
+    }
 }

@@ -56,6 +56,7 @@ public class Scene1Boat : BaseBoatController
             App.MgrAudio.DestroyAudio("player_boat_power_down", 0f);
             App.MgrAudio.Play("player_boat_high_speed");
         }
+        oldHorizontalFactor = UserInput.horizontalFactor;
     }
     /// <summary>
     /// 海鸟状态，0:移动过来；1：飞离小船

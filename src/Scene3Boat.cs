@@ -115,5 +115,6 @@ public class Scene3Boat : BaseBoatController
 				App.MgrAudio.Play("player_boat_power_down");
 			}
 		}
+		oldHorizontalFactor = UserInput.horizontalFactor;
 	}
 }

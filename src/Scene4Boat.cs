@@ -93,5 +93,6 @@ public class Scene4Boat : BaseBoatController {
 			
 			App.MgrAudio.Play ("player_boat_high_speed", true, 1, 1);
 		}
+		oldHorizontalFactor = UserInput.horizontalFactor;
 	}
 }

@@ -118,6 +118,7 @@ public class Scene5Boat : BaseBoatController {
             App.MgrAudio.Play("player_boat_high_speed", true);
         }        
         #endregion
+        oldHorizontalFactor = UserInput.horizontalFactor;
     }
 
     public void SetWaveFX(bool active) {

@@ -97,6 +97,7 @@ public class Scene6Boat : BaseBoatController
             App.MgrAudio.Play("player_boat_high_speed", true); 
         }
         #endregion
+        oldHorizontalFactor = UserInput.horizontalFactor;
     }
     public void ShakeBoatBody()
     {

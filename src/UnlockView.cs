@@ -1,5 +1,7 @@
+using System;
 using UnityEngine;
 
+//购买界面
 public class UnlockView : MonoBehaviour
 {
     //关闭模式  ReturnTitle返回首页  CancelHandle返回到指定界面
@@ -7,5 +9,43 @@ public class UnlockView : MonoBehaviour
     {
         ReturnTitle,
         CancelHandle,
+    }
+
+    public GameObject _Buy;
+    public GameObject _Close;
+
+    private CloseMode m_CloseMode;
+    private Action m_CancelHandle;
+    private Action m_OnUnlock;
+
+    public void Init(Action onUnlock, CloseMode closeMode = CloseMode.ReturnTitle, Action cancelHandle = null)
+    {
+        m_OnUnlock = onUnlock;
+        m_CloseMode = closeMode;
+        m_CancelHandle = cancelHandle;
+    }
+
+    private void Start()
+    {
+        //购买：向商店重新查询，已购买则解锁并执行 onUnlock，否则重新打开购买界面
+        UIEventListener.Get(_Buy).onClick += delegate (GameObject go)
+        {
+            App.MgrAudio.MultPlay("button_press");
+            Destroy(gameObject);
+            App.MgrUnlock.CheckUnlock(m_OnUnlock);
+        };
+        UIEventListener.Get(_Close).onClick += delegate (GameObject go)
+        {
+            App.MgrAudio.MultPlay("button_press");
+            if (m_CloseMode == CloseMode.ReturnTitle)
+            {
+                App.MgrLevel.Load("title", 0f, LoadType.LoadingCacheStreamFadeAsync);
+            }
+            else if (m_CancelHandle != null)
+            {
+                m_CancelHandle();
+            }
+            Destroy(gameObject);
+        };
     }
 }
