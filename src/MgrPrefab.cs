@@ -6,7 +6,14 @@ public class MgrPrefab : MonoBehaviour
     //家长锁：按对数字后执行 onPass
     public NumLockView CreateNumLockView(Action onPass)
     {
-        NumLockView view = new GameObject("NumLockView").AddComponent<NumLockView>();
+        GameObject go = CreateView("NumLockView");
+        NumLockView view = go.AddComponent<NumLockView>();
+        view._Digits = new GameObject[10];
+        for (int n = 0; n < 10; n++)
+        {
+            view._Digits[n] = AddChild(go, n.ToString(), new Vector3((n - 4.5f) * 0.3f, -0.3f, 0f), true);
+        }
+        view._Close = AddChild(go, "Close", new Vector3(1.4f, 0.7f, 0f), true);
         view.Init(onPass);
         return view;
     }
@@ -43,6 +50,7 @@ public class MgrPrefab : MonoBehaviour
         Camera cam = go.AddComponent<Camera>();
         cam.orthographic = true;
         cam.orthographicSize = 1f;
+        cam.depth = 10f;
         cam.cullingMask = 1 << go.layer;
         go.AddComponent<UICamera>();
         return go;

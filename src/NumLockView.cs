@@ -4,7 +4,10 @@ using UnityEngine;
 //家长锁：按顺序按下显示的几个随机数字才放行，按错或关闭都直接关掉
 public class NumLockView : MonoBehaviour
 {
+    public GameObject[] _Digits;
+    public GameObject _Close;
     public int[] digits;
+
     private int m_Index;
     private Action m_OnPass;
 
@@ -16,50 +19,40 @@ public class NumLockView : MonoBehaviour
         {
             digits[i] = UnityEngine.Random.Range(0, 10);
         }
-        if (Camera.main != null)
-        {
-            transform.position = Camera.main.transform.position + Camera.main.transform.forward * 5f;
-            transform.rotation = Camera.main.transform.rotation;
-        }
-        for (int n = 0; n < 10; n++)
+    }
+
+    private void Start()
+    {
+        for (int n = 0; n < _Digits.Length; n++)
         {
             int digit = n;
-            AddButton(n.ToString(), new Vector3((n - 4.5f) * 0.8f, 0, 0)).onClick = go => Press(digit);
+            UIEventListener.Get(_Digits[n]).onClick += delegate (GameObject go)
+            {
+                Press(digit);
+            };
         }
-        AddButton("Close", new Vector3(4f, 2f, 0)).onClick = go => Close();
+        UIEventListener.Get(_Close).onClick += delegate (GameObject go)
+        {
+            Destroy(gameObject);
+        };
     }
 
-    UIEventListener AddButton(string name, Vector3 localPosition)
-    {
-        GameObject button = new GameObject(name);
-        button.transform.SetParent(transform, false);
-        button.transform.localPosition = localPosition;
-        button.transform.localScale = Vector3.one * 0.6f;
-        button.AddComponent<BoxCollider>();
-        return UIEventListener.Get(button);
-    }
-
-    //按对一个数字前进一位，全部按对后关闭并放行
-    public void Press(int digit)
+    //按对一个数字前进一位，全部按对后关闭并放行；按错关闭
+    void Press(int digit)
     {
         if (digit != digits[m_Index])
         {
-            Close();
+            Destroy(gameObject);
             return;
         }
         m_Index++;
         if (m_Index == digits.Length)
         {
-            Close();
+            Destroy(gameObject);
             if (m_OnPass != null)
             {
                 m_OnPass();
             }
         }
-    }
-
-    public void Close()
-    {
-        Destroy(gameObject);
     }
 }

@@ -124,10 +124,9 @@ public class AdTests : GameTest, IDisposable
 
         Vector3 at = ScreenOf(items[1].transform.position);
         Tap(at.x, at.y);
-        NumLockView gate = UnityEngine.Object.FindObjectOfType<NumLockView>();
-        Assert.NotNull(gate);
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<NumLockView>());
         Assert.Empty(Host.OpenedUrls);
-        gate.Submit(gate.answer);
+        PassGate();
         Assert.Equal(new[] { "https://store.example/google/3" }, Host.OpenedUrls);
         Assert.Equal(new[] { "Click_PlaneGame" }, FirebaseAnalytics.LoggedEvents);
 
@@ -203,8 +202,7 @@ public class AdTests : GameTest, IDisposable
         Assert.Equal(Vector3.zero, item.transform.position);
 
         Tap(ScreenOf(Vector3.zero).x, ScreenOf(Vector3.zero).y);
-        NumLockView gate = UnityEngine.Object.FindObjectOfType<NumLockView>();
-        gate.Submit(gate.answer);
+        PassGate();
         Assert.Equal(new[] { "https://store.example/apple/3" }, Host.OpenedUrls);
     }
 }

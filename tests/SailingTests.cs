@@ -104,12 +104,6 @@ public class SailingTests : GameTest
         Host.Release();
     }
 
-    static void TapView(GameObject button)
-    {
-        Vector3 s = button.GetComponentInParent<Camera>().WorldToScreenPoint(button.transform.position);
-        Tap(s.x, s.y);
-    }
-
     [Fact]
     public void IntroSkipSteerRightAndTheEndMovieLoadsTitle()
     {

@@ -37,6 +37,23 @@ public abstract class GameTest : IDisposable
         Host.Step();
     }
 
+    // Taps a button of a view that has a camera of its own (the gate, the prompt, the dialog).
+    protected static void TapView(GameObject button)
+    {
+        Vector3 s = button.GetComponentInParent<Camera>().WorldToScreenPoint(button.transform.position);
+        Tap(s.x, s.y);
+    }
+
+    // Passes the grown-ups' gate by tapping its digits in order.
+    protected static void PassGate()
+    {
+        NumLockView gate = UnityEngine.Object.FindObjectOfType<NumLockView>();
+        foreach (int digit in gate.digits)
+        {
+            TapView(gate._Digits[digit]);
+        }
+    }
+
     protected static Vector3 ScreenOf(Vector3 world)
     {
         return Camera.main.WorldToScreenPoint(world);

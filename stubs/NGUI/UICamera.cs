@@ -1,5 +1,6 @@
 // Stand-in for NGUI's UICamera: turns the mouse into OnPress/OnClick/OnDrag messages to the collider under it.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public class UICamera : MonoBehaviour
@@ -48,7 +49,7 @@ public class UICamera : MonoBehaviour
 
     static GameObject Raycast(Vector2 pos, bool record)
     {
-        foreach (UICamera uc in list)
+        foreach (UICamera uc in list.OrderByDescending(u => u.cachedCamera != null ? u.cachedCamera.depth : 0f))
         {
             Camera cam = uc.cachedCamera;
             ScreenRaycastData hit;

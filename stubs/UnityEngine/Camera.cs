@@ -8,6 +8,7 @@ namespace UnityEngine
         public float orthographicSize = 5f;
         public float nearClipPlane = 0.3f;
         public int cullingMask = -1;
+        public float depth;
         float m_Aspect;
 
         public static Camera main
