@@ -124,7 +124,10 @@ public class AdTests : GameTest, IDisposable
 
         Vector3 at = ScreenOf(items[1].transform.position);
         Tap(at.x, at.y);
-        Assert.NotNull(UnityEngine.Object.FindObjectOfType<NumLockView>());
+        NumLockView gate = UnityEngine.Object.FindObjectOfType<NumLockView>();
+        TapView(gate._Digits[(gate.digits[0] + 1) % 10]);
+        Assert.Null(UnityEngine.Object.FindObjectOfType<NumLockView>());
+        Tap(at.x, at.y);
         Assert.Empty(Host.OpenedUrls);
         PassGate();
         Assert.Equal(new[] { "https://store.example/google/3" }, Host.OpenedUrls);
@@ -132,7 +135,7 @@ public class AdTests : GameTest, IDisposable
 
         at = ScreenOf(view._Close.transform.position);
         Tap(at.x, at.y);
-        Assert.Equal(new[] { "button_press", "button_press", "button_press" }, sounds);
+        Assert.Equal(new[] { "button_press", "button_press", "button_press", "button_press" }, sounds);
         Assert.Null(UnityEngine.Object.FindObjectOfType<AdView>());
     }
 
