@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public class LineRenderer : Renderer
     {
-        Vector3[] m_Positions = new Vector3[0];
+        Vector3[] m_Positions = { Vector3.zero, Vector3.forward };
 
         public int positionCount
         {
