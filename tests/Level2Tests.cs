@@ -109,9 +109,7 @@ public class Level2Tests : GameTest
         SailTo(boat, 17f);
         Host.Run(1.5f);
         Assert.True(boatFish.bools["OnBoat"]);
-        SailTo(boat, 29f);
-        Host.Step();
-        Assert.True(turtle.transform.position.x < 30f);
+        Assert.Equal(1f, boat.luoxuanjiang.speed);
 
         SailTo(boat, 36f);
         Host.Step();
@@ -121,6 +119,7 @@ public class Level2Tests : GameTest
         Assert.True(Camera.main.GetComponent<CameraController>().absoluteY);
         Assert.Contains("waterfall_in", sounds);
         Assert.Contains("Tiao", fish.triggers);
+        Assert.True(turtle.transform.position.x < 30f);
         SailTo(boat, 46.1f);
         Assert.True(boat.onSky);
         Host.Run(2f);
@@ -134,6 +133,7 @@ public class Level2Tests : GameTest
 
         SailTo(boat, 61f);
         Spray();
+        Assert.Equal(0f, boat.luoxuanjiang.speed);
         Assert.Equal(new[] { 0f, 0f }, new[] { flames[0].emissionRate, flames[1].emissionRate });
         Assert.InRange(boat.particleSpawner.transform.parent.localEulerAngles.z, 30f, 45f);
         Assert.Contains("Fennu", dino.triggers);
