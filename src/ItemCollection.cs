@@ -144,7 +144,7 @@ public class ItemCollection : BaseFloatingCollection
 		boat.alwaysCreateWave = true;
 		var boatRb = itemMoveTarget.GetComponentInParent<Rigidbody> ();
 		for (int i = 0; i < 50; i++) {
-			boatRb.velocity = new Vector3(15+GetUserInput.horizontalFactor*5,boatRb.velocity.y,boatRb.velocity.z);
+			boatRb.velocity = new Vector3(15+UserInput.horizontalFactor*5,boatRb.velocity.y,boatRb.velocity.z);
 			yield return new WaitForSeconds (0.1f);
 		}
 		currentItem.GetComponent<Animator> ().SetTrigger ("Xihuo");
