@@ -11,6 +11,10 @@ public class Scene5Boat_collider2D : BaseBoatController {
         rig = GetComponent<Rigidbody2D>();
     }
 
+    // Its physics runs in LateUpdate on the Rigidbody2D; this keeps the base class's 3D FixedUpdate from running.
+    private new void FixedUpdate() {
+    }
+
     private void LateUpdate() {
         if (System.Math.Abs(rig.velocity.x) < moveSpeed && canMove) {
             rig.AddForceAtPosition(transform.right * UserInput.horizontalFactor * acceleration, enginePos.position);
@@ -62,11 +66,11 @@ public class Scene5Boat_collider2D : BaseBoatController {
         rig.AddForce(Vector3.up * Random.Range(-1.0f,1.0f) * exploreForce);
     }
 
-    private void OnCollisionStay(Collision collision) {
+    private void OnCollisionStay2D(Collision2D collision) {
         onSky = false;
     }
 
-    private void OnCollisionExit(Collision collision) {
+    private void OnCollisionExit2D(Collision2D collision) {
         onSky = true;
     }
 }
