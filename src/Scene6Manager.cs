@@ -239,8 +239,8 @@ public class Scene6Manager : BaseSceneManager
         }
         for (int i = 10; i >= 0; i--)
         {
-            iceParticle.emissionRate = 10 * i <= 2 ? 0 : i;
-            iceParticle1.emissionRate = 10 * i <= 2 ? 0 : i;
+            iceParticle.emissionRate = 10 * i <= 2 ? 0 : 10 * i;
+            iceParticle1.emissionRate = 10 * i <= 2 ? 0 : 10 * i;
             iceParticle2.emissionRate = 0.5f * i;
             iceParticle3.emissionRate = 0.5f * i;
             yield return new WaitForSeconds(0.05f);

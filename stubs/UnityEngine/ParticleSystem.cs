@@ -1,4 +1,5 @@
-// Stand-in for Unity's ParticleSystem (engine stand-in, no particles drawn: records emission, start values and play state).
+// Stand-in for Unity's ParticleSystem (engine stand-in, no particles drawn: records emission, start values and play state;
+// particles fly straight and report collisions).
 using System;
 using System.Collections.Generic;
 
@@ -12,7 +13,15 @@ namespace UnityEngine
         MinMaxCurve m_StartSpeed = 5f;
         MinMaxCurve m_StartLifetime = 5f;
         float m_StartRotation;
-        [NonSerialized] List<float> m_Deaths = new List<float>();
+        float m_Due;
+        bool m_Collides, m_SendCollisionMessages;
+        [NonSerialized] List<Live> m_Live = new List<Live>();
+
+        class Live
+        {
+            public Vector3 position, velocity;
+            public float death;
+        }
 
         [field: NonSerialized] public bool isPlaying { get; private set; }
 
@@ -48,8 +57,8 @@ namespace UnityEngine
         {
             get
             {
-                m_Deaths.RemoveAll(t => t <= Time.time);
-                return m_Deaths.Count;
+                m_Live.RemoveAll(p => p.death <= Time.time);
+                return m_Live.Count;
             }
         }
 
@@ -61,7 +70,38 @@ namespace UnityEngine
         public void Emit(int count)
         {
             for (int i = 0; i < count; i++)
-                m_Deaths.Add(Time.time + m_StartLifetime.constant);
+                m_Live.Add(new Live { position = transform.position, velocity = transform.forward * m_StartSpeed.constant, death = Time.time + m_StartLifetime.constant });
+        }
+
+        public CollisionModule collision
+        {
+            get { return new CollisionModule(this); }
+        }
+
+        // Each frame a playing system emits at its rate over time; its particles fly straight along the system's forward
+        // at their start speed. With the collision module sending messages, a particle that reaches a (non-trigger)
+        // collider stops there and OnParticleCollision goes to the system's object and to the collider's.
+        internal static void InternalUpdate(float dt)
+        {
+            foreach (ParticleSystem ps in Physics.Live<ParticleSystem>())
+            {
+                if (!ps.isPlaying)
+                    continue;
+                ps.m_Due += ps.m_Rate.constant * dt;
+                ps.Emit((int)ps.m_Due);
+                ps.m_Due -= (int)ps.m_Due;
+                ps.m_Live.RemoveAll(p => p.death <= Time.time);
+                foreach (Live p in ps.m_Live.ToArray())
+                {
+                    p.position += p.velocity * dt;
+                    Collider hit = ps.m_Collides && ps.m_SendCollisionMessages ? Array.Find(Physics.OverlapSphere(p.position, 0f), c => !c.isTrigger) : null;
+                    if (hit == null)
+                        continue;
+                    ps.m_Live.Remove(p);
+                    ps.gameObject.SendMessage("OnParticleCollision", hit.gameObject, SendMessageOptions.DontRequireReceiver);
+                    hit.gameObject.SendMessage("OnParticleCollision", ps.gameObject, SendMessageOptions.DontRequireReceiver);
+                }
+            }
         }
 
         public struct MinMaxCurve
@@ -107,6 +147,28 @@ namespace UnityEngine
             {
                 get { return m_System.m_Rate; }
                 set { m_System.m_Rate = value; }
+            }
+        }
+
+        public struct CollisionModule
+        {
+            readonly ParticleSystem m_System;
+
+            internal CollisionModule(ParticleSystem system)
+            {
+                m_System = system;
+            }
+
+            public bool enabled
+            {
+                get { return m_System.m_Collides; }
+                set { m_System.m_Collides = value; }
+            }
+
+            public bool sendCollisionMessages
+            {
+                get { return m_System.m_SendCollisionMessages; }
+                set { m_System.m_SendCollisionMessages = value; }
             }
         }
 

@@ -57,6 +57,7 @@ namespace UnityEngine
             Each("Update");
             Coroutine.Resume(Coroutine.Wait.Frame);
             MonoBehaviour.RunInvokes();
+            ParticleSystem.InternalUpdate(Time.deltaTime);
             Each("LateUpdate");
             Renderer.InternalUpdateVisibility();
             Coroutine.Resume(Coroutine.Wait.EndOfFrame);
