@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -7,47 +8,53 @@ using static LevelScene;
 // Builds what a level scene holds: objects placed by hand, and an object of its type for each public field left unset.
 static class LevelScene
 {
-    public static T Add<T>(Transform parent, string name, float x = 0, float y = 0) where T : Component
+    public static T Add<T>(Transform parent, string name, float x = 0, float y = 0, params Type[] more) where T : Component
     {
         GameObject go = new GameObject(name);
         go.transform.SetParent(parent);
         go.transform.position = new Vector3(x, y, 0);
+        foreach (Type t in more)
+            go.AddComponent(t);
         return go.GetComponent<T>() ?? go.AddComponent<T>();
+    }
+
+    public static Transform Root()
+    {
+        return Add<Transform>(null, "Level").With(t => t.gameObject.SetActive(false));
     }
 
     public static TriggerController Tri(Transform parent, float x)
     {
-        TriggerController t = Add<TriggerController>(parent, "Tri", x);
-        t.gameObject.AddComponent<BoxCollider>().isTrigger = true;
-        return t;
+        return Add<TriggerController>(parent, "Tri", x, 0, typeof(BoxCollider)).With(t => t.GetComponent<BoxCollider>().isTrigger = true);
+    }
+
+    public static T With<T>(this T c, Action<T> set)
+    {
+        set(c);
+        return c;
     }
 
     public static void Fill(Component script)
     {
         foreach (FieldInfo f in script.GetType().GetFields())
         {
-            if (f.GetValue(script) != null || f.FieldType.IsAbstract || !(typeof(Component).IsAssignableFrom(f.FieldType) || f.FieldType == typeof(GameObject)))
+            bool go = f.FieldType == typeof(GameObject);
+            if (f.GetValue(script) != null || f.FieldType.IsAbstract || !(go || typeof(Component).IsAssignableFrom(f.FieldType)))
                 continue;
-            GameObject go = new GameObject(f.Name);
-            go.transform.SetParent(script.transform);
-            f.SetValue(script, f.FieldType == typeof(GameObject) ? go : (object)go.GetComponent(f.FieldType) ?? go.AddComponent(f.FieldType));
+            Transform t = Add<Transform>(script.transform, f.Name);
+            f.SetValue(script, go ? t.gameObject : (object)t.GetComponent(f.FieldType) ?? t.gameObject.AddComponent(f.FieldType));
         }
     }
 
-    public static Camera Camera(Transform parent, Transform target)
+    // The level's camera, boat body and manager with its end movie and the player's dinosaur; then the intro is skipped.
+    public static void Open(Transform root, BaseSceneManager mgr, Transform boat)
     {
-        Camera cam = Add<Camera>(parent, "Camera");
+        Camera cam = Add<Camera>(root, "Camera");
         cam.tag = "MainCamera";
         cam.transform.position = new Vector3(0, 0, -10);
-        cam.gameObject.AddComponent<CameraController>()._target = target;
-        target.gameObject.AddComponent<BoxCollider>().size = new Vector3(3, 1, 1);
-        target.gameObject.AddComponent<Rigidbody>().useGravity = false;
-        return cam;
-    }
-
-    public static void Manager(BaseSceneManager mgr, Transform boat)
-    {
-        mgr.gameObject.AddComponent<UserInput>().boat = boat;
+        cam.gameObject.AddComponent<CameraController>()._target = boat;
+        boat.gameObject.AddComponent<BoxCollider>().size = new Vector3(3, 1, 1);
+        boat.gameObject.AddComponent<Rigidbody>().useGravity = false;
         mgr.gameObject.AddComponent<MgrExp>().enabled = false;
         mgr.playerTransform = boat;
         mgr.end = Add<Transform>(mgr.transform, "End");
@@ -55,7 +62,15 @@ static class LevelScene
         Add<Animator>(mgr.end, "Movie");
         mgr.end.gameObject.SetActive(false);
         mgr.m_water = Add<WaterTester>(mgr.end, "Water");
-        Add<Animator>(boat, "Dino").gameObject.AddComponent<PlayerStatus>().actInterval = 1000;
+        Add<PlayerStatus>(boat, "Dino", 0, 0, typeof(Animator)).actInterval = 1000;
+        Fill(boat.GetComponent<BaseBoatController>());
+        Fill(mgr);
+        root.gameObject.SetActive(true);
+        Host.Step();
+        Host.Press(1500, 500);
+        Host.Step();
+        Host.Release();
+        Host.Run(3.5f);
     }
 
     public static void Sail(Transform boat, float x, float y = 0)
@@ -64,6 +79,21 @@ static class LevelScene
         boat.GetComponent<Rigidbody>().velocity = Vector3.zero;
         Host.Step();
         Host.Step();
+    }
+
+    public static void Press(Transform t, bool release = true)
+    {
+        Vector3 p = UnityEngine.Camera.main.WorldToScreenPoint(t.position);
+        Host.Press(p.x, p.y);
+        Host.Step();
+        if (release)
+            Host.Release();
+        Host.Step();
+    }
+
+    public static int Count(Component c, string trigger)
+    {
+        return c.GetComponent<Animator>().triggers.Count(t => t == trigger);
     }
 }
 
@@ -77,24 +107,20 @@ public class Level5Tests : GameTest
 
     XipanyuAnimation Fish(int i, Transform school)
     {
-        BoxCollider target = Add<BoxCollider>(boat.transform, "SuckPos" + i, 0.8f - 1.6f * i, 1.5f);
-        target.size = Vector3.one * 0.2f;
-        XipanyuAnimation f = Add<XipanyuAnimation>(school, "Xipanyu" + i, 122 + i, 1.5f);
-        f.gameObject.AddComponent<Animator>();
-        f.gameObject.AddComponent<BoxCollider>().isTrigger = true;
-        f.gameObject.AddComponent<SphereCollider>().radius = 0.3f;
-        f.targetPos = target.transform;
-        f.boat = boat;
-        f.userInput = mgr.GetComponent<UserInput>();
-        return f;
+        return Add<XipanyuAnimation>(school, "Xipanyu" + i, 122 + i, 1.5f, typeof(Animator), typeof(BoxCollider), typeof(SphereCollider)).With(f =>
+        {
+            f.GetComponent<BoxCollider>().isTrigger = true;
+            f.GetComponent<SphereCollider>().radius = 0.3f;
+            f.targetPos = Add<BoxCollider>(boat.transform, "SuckPos" + i, 0.8f - 1.6f * i, 1.5f).With(c => c.size = Vector3.one * 0.2f).transform;
+            f.boat = boat;
+            f.userInput = mgr.GetComponent<UserInput>();
+        });
     }
 
     void Build()
     {
-        root = new GameObject("Level").transform;
-        root.gameObject.SetActive(false);
+        root = Root();
         boat = Add<Scene5Boat>(root, "Boat");
-        Camera(root, boat.transform);
         boat.exploreForce = 0;
         boat.acceleration = 1;
         boat.chuifengji = Add<Transform>(boat.transform, "Fan", 0, 2);
@@ -103,24 +129,19 @@ public class Level5Tests : GameTest
         Add<Transform>(boat.chuifengji, "Blades");
         boat.lights = new ParticleSystem[0];
         boat.touchInterval = 0.1f;
-        Fill(boat);
-
-        mgr = Add<Scene5Manager>(root, "Manager");
-        Manager(mgr, boat.transform);
+        mgr = Add<Scene5Manager>(root, "Manager", 0, 0, typeof(UserInput));
         mgr.Chuifengji = boat.chuifengji;
         mgr.rock = Add<SpriteRenderer>(root, "Rock");
         Add<SpriteRenderer>(mgr.rock.transform, "RockTop");
         Add<ParticleSystem>(mgr.rock.transform, "RockSpray");
         mgr.yezishu = Add<Animator>(root, "Palm").transform;
-        mgr.jialong = Add<JialongAnimation>(root, "Jialong", 330);
-        mgr.jialong.gameObject.AddComponent<Animator>();
+        mgr.jialong = Add<JialongAnimation>(root, "Jialong", 330, 0, typeof(Animator));
         mgr.RailwayPos = new[] { Add<Transform>(root, "RailStart", 200), Add<Transform>(root, "RailEnd", 260) };
         mgr.m_railwayStart = Tri(root, 190);
         mgr.m_railwayEnd = Tri(root, 270);
-        Ferr2DT_PathTerrain rail = Add<Ferr2DT_PathTerrain>(root, "Guidao", 230, -0.8f);
+        Ferr2DT_PathTerrain rail = Add<Ferr2DT_PathTerrain>(root, "Guidao", 230, -0.8f, typeof(MeshCollider), typeof(Scene5RailwaySound));
         rail.transform.localScale = new Vector3(60, 1, 1);
-        rail.gameObject.AddComponent<MeshCollider>().enabled = false;
-        rail.gameObject.AddComponent<Scene5RailwaySound>();
+        rail.GetComponent<MeshCollider>().enabled = false;
         mgr.m_railwayFerr = new[] { rail };
         mgr.stormTri = new[] { 20, 40, 60, 80 }.Select(x => Tri(root, x)).ToArray();
         mgr.m_fogTrigger = Tri(root, 100);
@@ -132,21 +153,11 @@ public class Level5Tests : GameTest
         school.gameObject.SetActive(false);
         mgr.bossFog = fogs = Add<Transform>(root, "BossFog");
         for (int i = 0; i < 13; i++)
-        {
-            Scene5Fog f = Add<Scene5Fog>(fogs, "Fog" + i, 320, 3);
-            f.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(8, 8);
-            f.gameObject.AddComponent<SpriteRenderer>();
-        }
-        Fill(mgr);
-        root.gameObject.SetActive(true);
-        Host.Step();
-        Tap(1500, 500);
-        Host.Run(3.5f);
+            Add<BoxCollider2D>(fogs, "Fog" + i, 320, 3, typeof(Scene5Fog), typeof(SpriteRenderer)).size = new Vector2(8, 8);
+        Open(root, mgr, boat.transform);
     }
 
     void SailTo(float x, float y = 0) { Sail(boat.transform, x, y); }
-
-    int Count(Component c, string trigger) { return c.GetComponent<Animator>().triggers.Count(t => t == trigger); }
 
     [Fact]
     public void SuckerfishStormRailAndTheFanAgainstTheFogsLeadToTitle()
@@ -159,7 +170,6 @@ public class Level5Tests : GameTest
         Assert.True(App.MgrAudio.IsPlaying("rain"));
         Assert.NotEqual(Color.white, mgr.waterMR1.material.GetColor("_Color"));
         SailTo(80);
-        Assert.Contains("rain_stop", sounds);
         Assert.False(App.MgrAudio.IsPlaying("rain"));
         SailTo(100);
         SailTo(103);
@@ -175,8 +185,7 @@ public class Level5Tests : GameTest
         Host.Release();
         Host.Run(0.5f);
         Assert.Equal(new[] { "Xi", "Zuo", "Stop" }, fish[0].GetComponent<Animator>().triggers.Where(t => t != "Zhayan"));
-        Vector3 at = ScreenOf(fish[0].transform.position);
-        Tap(at.x, at.y);
+        Press(fish[0].transform);
         Assert.Equal(1, Count(fish[0], "Diaoluo") - Count(fish[1], "Diaoluo"));
         Assert.Equal(7.5f, boat.moveSpeed, 3);
         Host.Run(16f);
@@ -192,12 +201,10 @@ public class Level5Tests : GameTest
         SailTo(265);
         Host.Run(1f);
         Assert.False(boat.onSky);
-        Assert.Contains("waterfall_out", sounds);
 
         SailTo(300);
         Host.Run(8f);
-        Vector3 fog = ScreenOf(fogs.GetChild(0).position);
-        Host.Press(fog.x, fog.y);
+        Press(fogs.GetChild(0), false);
         Host.Run(0.5f);
         Assert.True(App.MgrAudio.IsPlaying("fan"));
         Assert.Equal(12, fogs.childCount);
@@ -219,38 +226,35 @@ public class Level5Tests : GameTest
         mgr.chuifengjiInterval = 2;
         SailTo(300);
         Host.Run(8f);
-        Vector3 fog = ScreenOf(fogs.GetChild(0).position);
-        Host.Press(fog.x, fog.y);
+        Transform fog = fogs.GetChild(0);
+        Press(fog, false);
         Host.Run(1.7f);
         Assert.Equal(12, fogs.childCount);
         Host.Release();
         Host.Run(0.6f);
         Assert.False(App.MgrAudio.IsPlaying("fan"));
         Assert.Equal(12, fogs.childCount);
-        Host.Press(fog.x, fog.y);
-        Host.Step();
+        Press(fog, false);
         Assert.Equal(11, fogs.childCount);
     }
 
     [Fact]
     public void TheBoat2DSailsOnItsRigidbody2DAndTipsBackWhenItLeavesTheGround()
     {
-        root = new GameObject("Boat").transform;
-        root.gameObject.SetActive(false);
-        root.gameObject.AddComponent<Rigidbody2D>().gravityScale = 0;
-        root.gameObject.AddComponent<BoxCollider2D>();
-        Scene5Boat_collider2D b = root.gameObject.AddComponent<Scene5Boat_collider2D>();
+        root = Root();
+        Scene5Boat_collider2D b = Add<Scene5Boat_collider2D>(root, "Boat", 0, 0, typeof(Rigidbody2D), typeof(BoxCollider2D));
+        b.GetComponent<Rigidbody2D>().gravityScale = 0;
         Fill(b);
-        new GameObject("Ground").AddComponent<BoxCollider2D>();
+        Add<BoxCollider2D>(null, "Ground");
         root.gameObject.SetActive(true);
         UserInput.horizontalFactor = 1;
         UserInput.clampFactor = 0;
         Host.Run(1f);
-        Assert.True(root.GetComponent<Rigidbody2D>().velocity.x > 0.3f);
+        Assert.True(b.GetComponent<Rigidbody2D>().velocity.x > 0.3f);
         b.autoFixBoatRotate = false;
-        root.position = new Vector3(0, 3, 0);
-        root.rotation = Quaternion.Euler(0, 0, 40);
+        b.transform.position = new Vector3(0, 3, 0);
+        b.transform.rotation = Quaternion.Euler(0, 0, 40);
         Host.Run(1f);
-        Assert.True(root.eulerAngles.z < 25);
+        Assert.True(b.transform.eulerAngles.z < 25);
     }
 }

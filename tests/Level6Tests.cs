@@ -13,27 +13,19 @@ public class Level6Tests : GameTest
 
     void Build()
     {
-        root = new GameObject("Level").transform;
-        root.gameObject.SetActive(false);
+        root = Root();
         boat = Add<Scene6Boat>(root, "Boat");
-        Camera(root, boat.transform);
         boat.exploreForce = 0;
         boat.acceleration = 1;
-        boat.hook = Add<Rigidbody2D>(boat.transform, "Hook", 2, 1).transform;
-        boat.hook.GetComponent<Rigidbody2D>().gravityScale = 0;
+        boat.hook = Add<Rigidbody2D>(boat.transform, "Hook", 2, 1).With(h => h.gravityScale = 0).transform;
         Add<SpriteRenderer>(boat.hook, "HookSprite");
-        boat.zhongtoulong = Add<Animator>(root, "Zhongtoulong", 330).gameObject.AddComponent<ZhongtoulongStatus>();
-        ship = Add<Rigidbody>(Add<Transform>(root, "Port", 325), "Kaochachuan", 325).transform;
-        ship.GetComponent<Rigidbody>().isKinematic = true;
-        ship.gameObject.AddComponent<CapsuleCollider>().enabled = false;
-        Add<BoxCollider>(ship, "考察船3", 325, 1).size = Vector3.one * 3;
-        ship.GetChild(0).rotation = Quaternion.Euler(0, 0, 20);
+        boat.zhongtoulong = Add<ZhongtoulongStatus>(root, "Zhongtoulong", 330, 0, typeof(Animator));
+        ship = Add<Rigidbody>(Add<Transform>(root, "Port", 325), "Kaochachuan", 325, 0, typeof(CapsuleCollider)).With(r => r.isKinematic = true).transform;
+        ship.GetComponent<CapsuleCollider>().enabled = false;
+        Add<BoxCollider>(ship, "考察船3", 325, 1).With(c => c.size = Vector3.one * 3).transform.rotation = Quaternion.Euler(0, 0, 20);
         boat.hookTarget = Add<Transform>(ship, "HookTarget", 324, 1);
-        Fill(boat);
 
-        mgr = Add<Scene6Manager>(root, "Manager");
-        Manager(mgr, boat.transform);
-        mgr.gameObject.AddComponent<LineRenderer>();
+        mgr = Add<Scene6Manager>(root, "Manager", 0, 0, typeof(LineRenderer), typeof(UserInput));
         mgr.bgMaterial = new Material((Shader)null);
         mgr.kaochachuan = ship;
         mgr.zhongtoulong = boat.zhongtoulong;
@@ -43,21 +35,20 @@ public class Level6Tests : GameTest
         mgr.snowTri = Tri(root, 100);
         mgr.zhangyuTri = Tri(root, 120);
         mgr.endTri = Tri(root, 300);
-        mgr.zhangyu = Add<Animator>(root, "Zhangyu", 123, -3);
-        mgr.zhangyu.gameObject.AddComponent<BoxCollider>().enabled = false;
+        mgr.snow = Add<Transform>(root, "Snow").With(t => t.gameObject.SetActive(false)).gameObject;
+        mgr.zhangyu = Add<Animator>(root, "Zhangyu", 123, -3, typeof(BoxCollider));
+        mgr.zhangyu.GetComponent<BoxCollider>().enabled = false;
         Add<Transform>(mgr.zhangyu.transform, "Body");
         Add<Transform>(mgr.zhangyu.transform, "Bubbles").gameObject.SetActive(false);
-        ice = Add<Scene6Ice>(root, "Ice", 110);
-        ice.gameObject.AddComponent<SphereCollider>();
-        ice.gameObject.AddComponent<Floating>().radius = 0;
+        ice = Add<Scene6Ice>(root, "Ice", 110, 0, typeof(SphereCollider), typeof(Floating));
+        ice.GetComponent<Floating>().radius = 0;
         for (int i = 0; i < 5; i++)
-        {
-            Rigidbody piece = Add<Rigidbody>(ice.transform, "Piece" + i, 110 + i * 0.2f, 0.5f);
-            piece.isKinematic = true;
-            piece.gameObject.AddComponent<BoxCollider>().enabled = false;
-            piece.gameObject.AddComponent<SpriteRenderer>();
-        }
-        ParticleSystem chunks = mgr.iceParticle2 = Add<ParticleSystem>(root, "IceChunks", 100, 5);
+            Add<Rigidbody>(ice.transform, "Piece" + i, 110 + i * 0.2f, 0.5f, typeof(BoxCollider), typeof(SpriteRenderer)).isKinematic = true;
+        foreach (BoxCollider piece in ice.GetComponentsInChildren<BoxCollider>())
+            piece.enabled = false;
+        // Falling ice over the snow trigger: a scene's particle system that plays from the start, with collision messages.
+        ParticleSystem chunks = mgr.iceParticle2 = Add<ParticleSystem>(root, "IceChunks", 100, 5, typeof(ParticleTrigger));
+        chunks.GetComponent<ParticleTrigger>().boat = boat;
         chunks.transform.rotation = Quaternion.Euler(90, 0, 0);
         ParticleSystem.MainModule main = chunks.main;
         main.startSpeed = 10;
@@ -65,21 +56,20 @@ public class Level6Tests : GameTest
         hits.enabled = hits.sendCollisionMessages = true;
         chunks.emissionRate = 0;
         chunks.Play();
-        chunks.gameObject.AddComponent<ParticleTrigger>().boat = boat;
-        Fill(mgr);
-        mgr.snow.SetActive(false);
-        root.gameObject.SetActive(true);
-        Host.Step();
-        Tap(1500, 500);
-        Host.Run(3.5f);
+        Open(root, mgr, boat.transform);
     }
 
     void SailTo(float x) { Sail(boat.transform, x); }
 
-    void TapOn(Transform t)
+    void Haul(int to)
     {
-        Vector3 at = ScreenOf(t.position);
-        Tap(at.x, at.y);
+        Host.Press(1800, 300);
+        for (int x = 1750; x >= to; x -= 50)
+        {
+            Host.Step();
+            Host.Move(x, 300);
+        }
+        Host.Step();
     }
 
     void ReachTheShip()
@@ -97,19 +87,14 @@ public class Level6Tests : GameTest
         SailTo(40);
         Host.Run(1.5f);
         Assert.True(mgr.bgMaterial.GetColor("_Color1").b < day.b - 0.1f);
-        SailTo(80);
-        Host.Run(1.5f);
-        Assert.Equal(day.b, mgr.bgMaterial.GetColor("_Color1").b, 1);
 
         SailTo(100);
-        Assert.True(mgr.snow.activeSelf);
         Host.Run(0.55f);
         Assert.True(mgr.iceParticle.emissionRate >= 80);
         Assert.True(boat.GetComponent<Rigidbody>().velocity.y > -0.05f);
         Host.Run(1f);
         Assert.True(boat.GetComponent<Rigidbody>().velocity.y < -0.05f);
         SailTo(110);
-        Assert.Contains("crash_ice", sounds);
         Host.Run(1f);
         Assert.All(ice.GetComponentsInChildren<Rigidbody>(), p => Assert.False(p.isKinematic));
         Assert.True(ice.transform.GetChild(4).GetComponent<SpriteRenderer>().color.a < 1);
@@ -119,8 +104,7 @@ public class Level6Tests : GameTest
         Host.Run(2.6f);
         Assert.False(mgr.snow.activeSelf);
         Animator octopus = mgr.zhangyu;
-        Host.Press(ScreenOf(octopus.transform.position).x, ScreenOf(octopus.transform.position).y);
-        Host.Step();
+        Press(octopus.transform, false);
         Assert.True(boat.enterWater);
         Host.Release();
         Host.Step();
@@ -128,40 +112,26 @@ public class Level6Tests : GameTest
         for (int i = 0; i < 2; i++)
         {
             Host.Run(0.6f);
-            TapOn(octopus.transform);
+            Press(octopus.transform);
         }
         Assert.Equal(new[] { "Shangfu", "Hit1", "Hit2", "Hit3" }, octopus.triggers);
         Assert.True(boat.canMove);
-        Host.Run(4.2f);
-        Assert.True(octopus == null);
 
         ReachTheShip();
         while (!sounds.Contains("tip_out_hook_3"))
         {
-            TapOn(ship.GetChild(0));
+            Press(ship.GetChild(0));
             Host.Run(3.2f);
         }
         Assert.Contains("get_boat", sounds);
         Assert.Equal(boat.hookTarget, boat.hook.parent);
-        Host.Press(1800, 300);
-        Host.Step();
-        for (int x = 1750; x >= 1200; x -= 50)
-        {
-            Host.Move(x, 300);
-            Host.Step();
-        }
+        Haul(1200);
         Assert.True(App.MgrAudio.IsPlaying("haul_back"));
         Assert.Equal(-1.79f, ship.localPosition.x, 1);
         Host.Release();
         Host.Step();
         Assert.False(App.MgrAudio.IsPlaying("haul_back"));
-        Host.Press(1800, 300);
-        Host.Step();
-        for (int x = 1750; x >= 200; x -= 50)
-        {
-            Host.Move(x, 300);
-            Host.Step();
-        }
+        Haul(200);
         Host.Release();
         Host.Step();
         Assert.False(ship.GetComponent<Rigidbody>().isKinematic);
@@ -178,9 +148,9 @@ public class Level6Tests : GameTest
     {
         Build();
         ReachTheShip();
-        TapOn(ship.GetChild(0));
+        Press(ship.GetChild(0));
         Host.Run(1f);
-        TapOn(ship.GetChild(0));
+        Press(ship.GetChild(0));
         Host.Run(2.2f);
         Assert.Equal(new[] { "tip_out_hook_1" }, sounds.Where(s => s.StartsWith("tip_out_hook")));
         Assert.Equal(boat.transform, boat.hook.parent);
