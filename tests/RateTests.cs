@@ -53,8 +53,7 @@ public class RateTests : GameTest
         Host.Step();
         Assert.Equal("button_press", sounds[sounds.Count - 1]);
         Assert.NotEqual(0f, rate.OK.transform.localEulerAngles.z);
-        NumLockView gate = UnityEngine.Object.FindObjectOfType<NumLockView>();
-        gate.Submit(gate.answer);
+        PassGate();
         Assert.Equal(new[] { "https://rate.test/apple" }, Host.OpenedUrls);
         Assert.Equal(-3, PlayerPrefs.GetInt("RateInterval"));
         Host.Step();
