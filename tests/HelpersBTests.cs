@@ -125,7 +125,7 @@ public class HelpersBTests : GameTest
         water._SplashRate = 1;
         water._SplashColor = Color.blue;
         water._SplashAudios = new[] { new AudioClip { name = "splash" } };
-        Host.Step();
+        Host.Run(0.3f);
 
         Body(-2.25f, 3).velocity = new Vector2(0, -10);
         Host.Run(0.3f);
