@@ -5,9 +5,8 @@ using UnityEngine;
 
 public class MgrAudio : MonoBehaviour
 {
-    //每次开始播放音效时通知(名字)，并记入 played
+    //每次开始播放音效时通知(名字)
     public static Action<string> onPlay;
-    public readonly List<string> played = new List<string>();
 
     private readonly Dictionary<string, List<AudioSource>> m_Sources = new Dictionary<string, List<AudioSource>>();
 
@@ -122,7 +121,6 @@ public class MgrAudio : MonoBehaviour
         source.volume = volume;
         source.pitch = pitch;
         source.Play();
-        played.Add(name);
         if (onPlay != null)
         {
             onPlay(name);

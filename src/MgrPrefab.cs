@@ -19,25 +19,25 @@ public class MgrPrefab : MonoBehaviour
     }
 
     //购买界面：购买成功后执行 onUnlock
-    public UnlockView CreateUnlockView(Action onUnlock, UnlockView.CloseMode closeMode = UnlockView.CloseMode.ReturnTitle, Action cancelHandle = null)
+    public UnlockView CreateUnlockView(Action onUnlock)
     {
         GameObject go = CreateView("UnlockView");
         UnlockView view = go.AddComponent<UnlockView>();
         view._Buy = AddChild(go, "Buy", new Vector3(0f, -0.3f, 0f), true);
         view._Close = AddChild(go, "Close", new Vector3(1.4f, 0.7f, 0f), true);
-        view.Init(onUnlock, closeMode, cancelHandle);
+        view.Init(onUnlock);
         return view;
     }
 
     //无网络提示
-    public NoNetwork CreateNoNetwork(UnlockView.CloseMode closeMode = UnlockView.CloseMode.ReturnTitle, Action cancelHandle = null)
+    public NoNetwork CreateNoNetwork()
     {
         GameObject go = CreateView("NoNetwork");
         NoNetwork view = go.AddComponent<NoNetwork>();
         view._Close = AddChild(go, "Close", new Vector3(1.4f, 0.7f, 0f), true);
         view._Chinese = AddChild(go, "Chinese", Vector3.zero, false);
         view._English = AddChild(go, "English", Vector3.zero, false);
-        view.Init(closeMode, cancelHandle);
+        view.Init();
         return view;
     }
 

@@ -14,15 +14,11 @@ public class UnlockView : MonoBehaviour
     public GameObject _Buy;
     public GameObject _Close;
 
-    private CloseMode m_CloseMode;
-    private Action m_CancelHandle;
     private Action m_OnUnlock;
 
-    public void Init(Action onUnlock, CloseMode closeMode = CloseMode.ReturnTitle, Action cancelHandle = null)
+    public void Init(Action onUnlock)
     {
         m_OnUnlock = onUnlock;
-        m_CloseMode = closeMode;
-        m_CancelHandle = cancelHandle;
     }
 
     private void Start()
@@ -37,14 +33,7 @@ public class UnlockView : MonoBehaviour
         UIEventListener.Get(_Close).onClick += delegate (GameObject go)
         {
             App.MgrAudio.MultPlay("button_press");
-            if (m_CloseMode == CloseMode.ReturnTitle)
-            {
-                App.MgrLevel.Load("title", 0f, LoadType.LoadingCacheStreamFadeAsync);
-            }
-            else if (m_CancelHandle != null)
-            {
-                m_CancelHandle();
-            }
+            App.MgrLevel.Load("title", 0f, LoadType.LoadingCacheStreamFadeAsync);
             Destroy(gameObject);
         };
     }

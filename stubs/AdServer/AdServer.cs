@@ -1,7 +1,5 @@
-// Stand-in for the ad list host (a service): a small HTTP server on 127.0.0.1 that is also an HTTP proxy for plain GETs
-// with absolute URLs, so the game reaches it through http_proxy with the addresses in its code unchanged. It serves
-// by path: ".../ad.txt" is an AdMessage written with BinaryFormatter from the list of ads it is given, ".../img/<name>.jpg"
-// a blank placeholder image for each icon and big image the list names.
+// Stand-in for the ad list host (a service): an HTTP server and proxy on 127.0.0.1 (reached through http_proxy) serving
+// ".../ad.txt", an AdMessage written with BinaryFormatter from the ads it is given, and ".../img/<name>.jpg", blank images.
 using System;
 using System.Collections.Generic;
 using System.IO;

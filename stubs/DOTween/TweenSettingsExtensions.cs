@@ -11,7 +11,7 @@ namespace DG.Tweening
 
         public static T SetLoops<T>(this T t, int loops, LoopType loopType = LoopType.Restart) where T : Tween
         {
-            t.loops = loops == 0 ? 1 : loops;
+            t.loops = loops;
             t.loopType = loopType;
             return t;
         }
@@ -36,10 +36,6 @@ namespace DG.Tweening
         public static void Kill(this Tween t, bool complete = false)
         {
             if (t == null || !t.active) return;
-            if (complete && t.loops >= 0)
-            {
-                t.Step(t.FullDuration);
-            }
             t.active = false;
         }
     }

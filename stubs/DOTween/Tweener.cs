@@ -18,7 +18,6 @@ namespace DG.Tweening
         {
             SetStart(newStartValue);
             startGiven = true;
-            if (started) startup();
             return this;
         }
 

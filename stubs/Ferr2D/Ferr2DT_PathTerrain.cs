@@ -1,4 +1,4 @@
-// Stand-in for Ferr2D's Ferr2DT_PathTerrain (plug-in stand-in: a terrain whose mesh and collider come with the scene).
+// Stand-in for Ferr2D's Ferr2DT_PathTerrain (plug-in stand-in: a terrain whose mesh and collider come with the scene; nothing rebuilds it).
 using UnityEngine;
 
 [RequireComponent(typeof(MeshFilter), typeof(MeshRenderer))]
@@ -6,8 +6,5 @@ public class Ferr2DT_PathTerrain : MonoBehaviour, Ferr2D_IPath
 {
     public void Build(bool aFullRebuild)
     {
-        MeshCollider meshCollider = GetComponent<MeshCollider>();
-        if (meshCollider != null)
-            meshCollider.sharedMesh = GetComponent<MeshFilter>().sharedMesh;
     }
 }

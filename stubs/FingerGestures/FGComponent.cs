@@ -5,7 +5,7 @@ public abstract class FGComponent : MonoBehaviour
 {
     public bool UseSendMessage = true;
     public string EventMessageName;
-    public ScreenRaycaster Raycaster;
+    ScreenRaycaster raycaster;
 
     protected virtual void OnEnable()
     {
@@ -23,11 +23,11 @@ public abstract class FGComponent : MonoBehaviour
     {
         g.Position = finger.Position;
         g.Fingers.Add(finger);
-        if (!Raycaster)
-            Raycaster = GetComponent<ScreenRaycaster>();
-        if (!Raycaster)
-            Raycaster = FindObjectOfType<ScreenRaycaster>();
-        if (Raycaster && Raycaster.Raycast(pickAt, out g.Raycast))
+        if (!raycaster)
+            raycaster = GetComponent<ScreenRaycaster>();
+        if (!raycaster)
+            raycaster = FindObjectOfType<ScreenRaycaster>();
+        if (raycaster && raycaster.Raycast(pickAt, out g.Raycast))
             g.Selection = g.Raycast.GameObject;
     }
 

@@ -6,7 +6,7 @@ using UnityEngine;
 public class LPManager : MonoBehaviour
 {
     internal const float ParticleRadius = 0.15f;
-    internal const float MaxParticleAge = 4f;
+    const float MaxParticleAge = 4f;
     internal readonly List<LPParticle> particles = new List<LPParticle>();
 
     public IntPtr GetPtr()

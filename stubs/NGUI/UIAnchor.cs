@@ -1,18 +1,10 @@
-// Stand-in for NGUI's UIAnchor: once, moves its object to a side of the screen as its UI camera sees it.
+// Stand-in for NGUI's UIAnchor: once, moves its object to the centre of the screen as its UI camera sees it.
 using UnityEngine;
 
 public class UIAnchor : MonoBehaviour
 {
     public enum Side
     {
-        BottomLeft,
-        Left,
-        TopLeft,
-        Top,
-        TopRight,
-        Right,
-        BottomRight,
-        Bottom,
         Center,
     }
 
@@ -32,11 +24,7 @@ public class UIAnchor : MonoBehaviour
         }
         if (cam == null)
             return;
-        float x = side == Side.BottomLeft || side == Side.Left || side == Side.TopLeft ? 0f
-            : side == Side.BottomRight || side == Side.Right || side == Side.TopRight ? Screen.width : Screen.width * 0.5f;
-        float y = side == Side.BottomLeft || side == Side.Bottom || side == Side.BottomRight ? 0f
-            : side == Side.TopLeft || side == Side.Top || side == Side.TopRight ? Screen.height : Screen.height * 0.5f;
-        transform.position = cam.ScreenToWorldPoint(new Vector3(x, y, cam.WorldToScreenPoint(transform.position).z));
+        transform.position = cam.ScreenToWorldPoint(new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, cam.WorldToScreenPoint(transform.position).z));
         enabled = false;
     }
 }

@@ -6,7 +6,7 @@ namespace Spine
 {
     public class AnimationState
     {
-        public const float AnimationDuration = 1f;
+        private const float AnimationDuration = 1f;
         private readonly List<TrackEntry> tracks = new List<TrackEntry>();
 
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
