@@ -1,6 +1,5 @@
 // Stand-in for Unity's AudioSource (engine stand-in, no sound: play state and timing from Time.time).
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -10,7 +9,6 @@ namespace UnityEngine
         public bool loop;
         public float volume = 1f;
         public float pitch = 1f;
-        [NonSerialized] public List<AudioClip> oneShots = new List<AudioClip>();
         [NonSerialized] bool m_Playing;
         [NonSerialized] float m_Start;
         [NonSerialized] float m_OneShotEnd = float.MinValue;
@@ -47,7 +45,6 @@ namespace UnityEngine
         {
             if (clip == null)
                 return;
-            oneShots.Add(clip);
             m_OneShotEnd = Mathf.Max(m_OneShotEnd, Time.time + Duration(clip, pitch));
         }
 

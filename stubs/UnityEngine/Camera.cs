@@ -6,9 +6,9 @@ namespace UnityEngine
         public float fieldOfView = 60f;
         public bool orthographic;
         public float orthographicSize = 5f;
-        public float nearClipPlane = 0.3f;
         public int cullingMask = -1;
         public float depth;
+        const float NearClipPlane = 0.3f;
         float m_Aspect;
 
         public static Camera main
@@ -45,7 +45,7 @@ namespace UnityEngine
             return new Vector3(0.5f + p.x / (2f * half.x), 0.5f + p.y / (2f * half.y), p.z);
         }
 
-        public Vector3 ViewportToWorldPoint(Vector3 position)
+        Vector3 ViewportToWorldPoint(Vector3 position)
         {
             Vector2 half = HalfSize(position.z);
             Vector3 p = new Vector3((position.x - 0.5f) * 2f * half.x, (position.y - 0.5f) * 2f * half.y, position.z);
@@ -65,7 +65,7 @@ namespace UnityEngine
 
         public Ray ScreenPointToRay(Vector3 position)
         {
-            Vector3 origin = ScreenToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
+            Vector3 origin = ScreenToWorldPoint(new Vector3(position.x, position.y, NearClipPlane));
             if (orthographic) return new Ray(origin, transform.rotation * Vector3.forward);
             return new Ray(origin, origin - transform.position);
         }

@@ -5,13 +5,6 @@ namespace UnityEngine
     {
         private static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null, "Interactive" };
 
-        private int m_Mask;
-
-        public int value { get { return m_Mask; } set { m_Mask = value; } }
-
-        public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
-        public static implicit operator LayerMask(int mask) { return new LayerMask { m_Mask = mask }; }
-
         public static int NameToLayer(string layerName)
         {
             for (int i = 0; i < names.Length; i++)

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Material (engine stand-in: records shader, colours and floats).
+// Stand-in for Unity's Material (engine stand-in: records shader and colours).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         public Shader shader;
         Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
-        Dictionary<string, float> m_Floats = new Dictionary<string, float>();
 
         public Material(Shader shader)
         {
@@ -20,7 +19,6 @@ namespace UnityEngine
             shader = source.shader;
             name = source.name;
             m_Colors = new Dictionary<string, Color>(source.m_Colors);
-            m_Floats = new Dictionary<string, float>(source.m_Floats);
         }
 
         public void SetColor(string name, Color value)
@@ -36,13 +34,6 @@ namespace UnityEngine
 
         public void SetFloat(string name, float value)
         {
-            m_Floats[name] = value;
-        }
-
-        public float GetFloat(string name)
-        {
-            float f;
-            return m_Floats.TryGetValue(name, out f) ? f : 0f;
         }
     }
 }

@@ -53,15 +53,6 @@ namespace UnityEngine
             set { m_StartRotation = value; }
         }
 
-        public int particleCount
-        {
-            get
-            {
-                m_Live.RemoveAll(p => p.death <= Time.time);
-                return m_Live.Count;
-            }
-        }
-
         public void Play()
         {
             isPlaying = true;
@@ -78,9 +69,7 @@ namespace UnityEngine
             get { return new CollisionModule(this); }
         }
 
-        // Each frame a playing system emits at its rate over time; its particles fly straight along the system's forward
-        // at their start speed. With the collision module sending messages, a particle that reaches a (non-trigger)
-        // collider stops there and OnParticleCollision goes to the system's object and to the collider's.
+        // A particle reaching a non-trigger collider stops and OnParticleCollision goes to both objects.
         internal static void InternalUpdate(float dt)
         {
             foreach (ParticleSystem ps in Physics.Live<ParticleSystem>())
@@ -123,14 +112,9 @@ namespace UnityEngine
         {
             public Color color;
 
-            public MinMaxGradient(Color color)
-            {
-                this.color = color;
-            }
-
             public static implicit operator MinMaxGradient(Color color)
             {
-                return new MinMaxGradient(color);
+                return new MinMaxGradient { color = color };
             }
         }
 

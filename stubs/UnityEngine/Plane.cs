@@ -3,8 +3,8 @@ namespace UnityEngine
 {
     public struct Plane
     {
-        public Vector3 normal;
-        public float distance;
+        private Vector3 normal;
+        private float distance;
 
         public Plane(Vector3 inNormal, Vector3 inPoint)
         {

@@ -4,12 +4,11 @@ namespace UnityEngine
     public class CapsuleCollider : Collider
     {
         public Vector3 center;
-        public float radius = 0.5f;
-        public float height = 2f;
+        private const float Radius = 0.5f, Height = 2f;
 
         internal override Bounds WorldBounds()
         {
-            return Box(transform, center, new Vector3(radius * 2f, Mathf.Max(height, radius * 2f), radius * 2f));
+            return Box(transform, center, new Vector3(Radius * 2f, Mathf.Max(Height, Radius * 2f), Radius * 2f));
         }
     }
 }

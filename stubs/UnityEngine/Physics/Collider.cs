@@ -6,19 +6,7 @@ namespace UnityEngine
         public bool enabled = true;
         public bool isTrigger;
 
-        public Rigidbody attachedRigidbody
-        {
-            get
-            {
-                for (Transform t = transform; t != null; t = t.parent)
-                {
-                    Rigidbody rb = t.GetComponent<Rigidbody>();
-                    if (rb != null)
-                        return rb;
-                }
-                return null;
-            }
-        }
+        public Rigidbody attachedRigidbody { get { return Attached<Rigidbody>(transform); } }
 
         public Bounds bounds { get { return WorldBounds(); } }
 
@@ -28,6 +16,25 @@ namespace UnityEngine
         }
 
         internal abstract Bounds WorldBounds();
+
+        internal static T Attached<T>(Transform transform) where T : Component
+        {
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                T rb = t.GetComponent<T>();
+                if (rb != null)
+                    return rb;
+            }
+            return null;
+        }
+
+        internal static Transform BodyOrSelf<T>(Component collider) where T : Component
+        {
+            if (collider == null)
+                return null;
+            T rb = Attached<T>(collider.transform);
+            return rb != null ? rb.transform : collider.transform;
+        }
 
         internal static Vector3 Clamp(Vector3 p, Bounds b)
         {

@@ -6,19 +6,7 @@ namespace UnityEngine
         public bool isTrigger;
         public Vector2 offset;
 
-        public Rigidbody2D attachedRigidbody
-        {
-            get
-            {
-                for (Transform t = transform; t != null; t = t.parent)
-                {
-                    Rigidbody2D rb = t.GetComponent<Rigidbody2D>();
-                    if (rb != null)
-                        return rb;
-                }
-                return null;
-            }
-        }
+        public Rigidbody2D attachedRigidbody { get { return Collider.Attached<Rigidbody2D>(transform); } }
 
         internal abstract Bounds WorldBounds();
     }

@@ -3,26 +3,19 @@ namespace UnityEngine
 {
     public class Collision
     {
-        public Collider collider { get; private set; }
-        public Rigidbody rigidbody { get; private set; }
-        public GameObject gameObject { get { return rigidbody != null ? rigidbody.gameObject : collider.gameObject; } }
+        private readonly Collider m_Collider;
+        private readonly Rigidbody m_Rigidbody;
+        public GameObject gameObject { get { return m_Rigidbody != null ? m_Rigidbody.gameObject : m_Collider.gameObject; } }
         public Transform transform { get { return gameObject.transform; } }
 
         internal Collision(Collider other)
         {
-            collider = other;
-            rigidbody = other.attachedRigidbody;
+            m_Collider = other;
+            m_Rigidbody = other.attachedRigidbody;
         }
     }
 
     public class Collision2D
     {
-        public Collider2D collider { get; private set; }
-        public GameObject gameObject { get { return collider.gameObject; } }
-
-        internal Collision2D(Collider2D other)
-        {
-            collider = other;
-        }
     }
 }

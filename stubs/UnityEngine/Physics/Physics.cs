@@ -31,7 +31,7 @@ namespace UnityEngine
             foreach (Collider2D c in Physics2D.Colliders())
             {
                 Rigidbody2D rb = c.attachedRigidbody;
-                shapes.Add(new PhysicsContacts.Shape(c, rb, rb != null && !rb.isKinematic, c.isTrigger, c.WorldBounds(), () => new Collision2D(c)));
+                shapes.Add(new PhysicsContacts.Shape(c, rb, rb != null && !rb.isKinematic, c.isTrigger, c.WorldBounds(), () => new Collision2D()));
             }
             s_Contacts2D.Step(shapes);
         }

@@ -1,35 +1,23 @@
-// Stand-in for Unity's ForceMode, ForceMode2D, RigidbodyConstraints and RigidbodyConstraints2D enums.
+// Stand-in for Unity's ForceMode2D, RigidbodyConstraints and RigidbodyConstraints2D enums.
 using System;
 
 namespace UnityEngine
 {
-    public enum ForceMode
-    {
-        Force = 0,
-        Impulse = 1,
-        VelocityChange = 2,
-        Acceleration = 5
-    }
-
     public enum ForceMode2D
     {
-        Force = 0,
-        Impulse = 1
+        Force = 0
     }
 
     [Flags]
     public enum RigidbodyConstraints
     {
-        None = 0,
         FreezePositionX = 2,
         FreezePositionY = 4,
         FreezePositionZ = 8,
         FreezeRotationX = 16,
         FreezeRotationY = 32,
         FreezeRotationZ = 64,
-        FreezePosition = 14,
-        FreezeRotation = 112,
-        FreezeAll = 126
+        FreezeRotation = 112
     }
 
     [Flags]

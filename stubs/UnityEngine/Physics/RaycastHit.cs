@@ -7,16 +7,7 @@ namespace UnityEngine
         public Vector3 normal;
         public float distance;
         public Collider collider { get; internal set; }
-        public Transform transform
-        {
-            get
-            {
-                if (collider == null)
-                    return null;
-                Rigidbody rb = collider.attachedRigidbody;
-                return rb != null ? rb.transform : collider.transform;
-            }
-        }
+        public Transform transform { get { return Collider.BodyOrSelf<Rigidbody>(collider); } }
     }
 
     public struct RaycastHit2D
@@ -24,16 +15,7 @@ namespace UnityEngine
         public Vector2 point;
         public float distance;
         public Collider2D collider { get; internal set; }
-        public Transform transform
-        {
-            get
-            {
-                if (collider == null)
-                    return null;
-                Rigidbody2D rb = collider.attachedRigidbody;
-                return rb != null ? rb.transform : collider.transform;
-            }
-        }
+        public Transform transform { get { return Collider.BodyOrSelf<Rigidbody2D>(collider); } }
 
         public static implicit operator bool(RaycastHit2D hit)
         {

@@ -4,60 +4,49 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public Vector3 angularVelocity;
         public float mass = 1f;
         public float drag;
-        public float angularDrag = 0.05f;
         public bool useGravity = true;
         public bool isKinematic;
         public RigidbodyConstraints constraints;
 
-        private Vector3 m_Accel, m_DeltaV, m_AngAccel, m_AngDeltaV;
+        private const float AngularDrag = 0.05f;
+        private Vector3 m_AngularVelocity, m_Accel, m_AngAccel;
 
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+        private float SafeMass { get { return mass > 0f ? mass : 1f; } }
+
+        public void AddForce(Vector3 force)
         {
-            Add(ref m_Accel, ref m_DeltaV, force, mode);
+            m_Accel += force / SafeMass;
         }
 
-        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
+        public void AddTorque(Vector3 torque)
         {
-            Add(ref m_AngAccel, ref m_AngDeltaV, torque, mode);
+            m_AngAccel += torque / SafeMass;
         }
 
-        public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force)
+        public void AddForceAtPosition(Vector3 force, Vector3 position)
         {
-            AddForce(force, mode);
-            AddTorque(Vector3.Cross(position - transform.position, force), mode);
+            AddForce(force);
+            AddTorque(Vector3.Cross(position - transform.position, force));
         }
 
-        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier = 0f, ForceMode mode = ForceMode.Force)
+        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
         {
-            Vector3 dir = transform.position - (explosionPosition + Vector3.down * upwardsModifier);
+            Vector3 dir = transform.position - explosionPosition;
             float dist = dir.magnitude;
             if (explosionRadius > 0f && dist > explosionRadius)
             {
                 return;
             }
             float falloff = explosionRadius > 0f ? 1f - dist / explosionRadius : 1f;
-            AddForce((dist > 0f ? dir / dist : Vector3.up) * explosionForce * falloff, mode);
-        }
-
-        private void Add(ref Vector3 perSecond, ref Vector3 now, Vector3 v, ForceMode mode)
-        {
-            float m = mass > 0f ? mass : 1f;
-            switch (mode)
-            {
-                case ForceMode.Force: perSecond += v / m; break;
-                case ForceMode.Acceleration: perSecond += v; break;
-                case ForceMode.Impulse: now += v / m; break;
-                default: now += v; break;
-            }
+            AddForce((dist > 0f ? dir / dist : Vector3.up) * explosionForce * falloff);
         }
 
         internal void Integrate(float dt)
         {
-            Vector3 accel = m_Accel, dv = m_DeltaV, angAccel = m_AngAccel, angDv = m_AngDeltaV;
-            m_Accel = m_DeltaV = m_AngAccel = m_AngDeltaV = Vector3.zero;
+            Vector3 accel = m_Accel, angAccel = m_AngAccel;
+            m_Accel = m_AngAccel = Vector3.zero;
             if (isKinematic)
             {
                 return;
@@ -66,8 +55,8 @@ namespace UnityEngine
             {
                 accel += Physics.gravity;
             }
-            Vector3 v = (velocity + accel * dt + dv) * Mathf.Clamp01(1f - drag * dt);
-            Vector3 w = (angularVelocity + angAccel * dt + angDv) * Mathf.Clamp01(1f - angularDrag * dt);
+            Vector3 v = (velocity + accel * dt) * Mathf.Clamp01(1f - drag * dt);
+            Vector3 w = (m_AngularVelocity + angAccel * dt) * Mathf.Clamp01(1f - AngularDrag * dt);
             RigidbodyConstraints c = constraints;
             if ((c & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0f;
             if ((c & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0f;
@@ -82,7 +71,7 @@ namespace UnityEngine
                 speed = 7f;
             }
             velocity = v;
-            angularVelocity = w;
+            m_AngularVelocity = w;
             transform.position += v * dt;
             if (speed > 0f)
             {
