@@ -7,7 +7,7 @@ namespace UnityEngine
 
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
-        public static int targetFrameRate { get; set; } = -1;
+        public static int targetFrameRate { set { } }
 
         public static void OpenURL(string url) { Host.OpenedUrls.Add(url); }
 
@@ -17,7 +17,6 @@ namespace UnityEngine
         {
             systemLanguage = SystemLanguage.English;
             internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-            targetFrameRate = -1;
         }
     }
 }

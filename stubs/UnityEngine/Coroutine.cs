@@ -13,7 +13,6 @@ namespace UnityEngine
 
         internal MonoBehaviour owner;
         internal string methodName;
-        internal IEnumerator root;
         internal bool done;
         readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         Wait m_Wait;
@@ -30,7 +29,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            Coroutine co = new Coroutine { owner = owner, methodName = methodName, root = routine };
+            Coroutine co = new Coroutine { owner = owner, methodName = methodName };
             co.m_Stack.Push(routine);
             s_Running.Add(co);
             co.Advance();
@@ -109,7 +108,6 @@ namespace UnityEngine
             else if (y is WaitForEndOfFrame) m_Wait = Wait.EndOfFrame;
             else if (y is Coroutine) { Coroutine c = (Coroutine)y; m_Wait = Wait.Until; m_Condition = () => c.done; c.m_Waiters.Add(this); }
             else if (y is WWW) { WWW w = (WWW)y; m_Wait = Wait.Until; m_Condition = () => w.isDone; }
-            else if (y is AsyncOperation) { AsyncOperation a = (AsyncOperation)y; m_Wait = Wait.Until; m_Condition = () => a.isDone; }
         }
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for Unity's Input (engine stand-in, no renderer): mouse and keys fed by the Host, applied once per frame.
 using System.Collections.Generic;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -9,14 +8,9 @@ namespace UnityEngine
         static bool s_Held, s_Down, s_Up, s_PendDown, s_PendUp;
         static Vector3 s_Position, s_PendPosition;
         static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>();
-        static readonly HashSet<KeyCode> s_KeysDown = new HashSet<KeyCode>();
         static readonly List<KeyValuePair<KeyCode, bool>> s_PendKeys = new List<KeyValuePair<KeyCode, bool>>();
 
         public static Vector3 mousePosition { get { return s_Position; } }
-
-        public static int touchCount { get { return 0; } }
-
-        public static string inputString { get; private set; }
 
         public static bool GetMouseButton(int button) { return button == 0 && s_Held; }
 
@@ -26,16 +20,12 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) { return s_Keys.Contains(key); }
 
-        public static bool GetKeyDown(KeyCode key) { return s_KeysDown.Contains(key); }
-
         internal static void Reset()
         {
             s_Held = s_Down = s_Up = s_PendDown = s_PendUp = false;
             s_Position = s_PendPosition = Vector3.zero;
             s_Keys.Clear();
-            s_KeysDown.Clear();
             s_PendKeys.Clear();
-            inputString = "";
         }
 
         internal static void FeedPress(float x, float y)
@@ -66,21 +56,12 @@ namespace UnityEngine
                 s_Up = s_Held;
                 s_Held = false;
             }
-            s_KeysDown.Clear();
-            StringBuilder typed = new StringBuilder();
             foreach (KeyValuePair<KeyCode, bool> k in s_PendKeys)
             {
-                if (k.Value && s_Keys.Add(k.Key))
-                {
-                    s_KeysDown.Add(k.Key);
-                    if ((int)k.Key >= 32 && (int)k.Key < 127) typed.Append((char)k.Key);
-                }
-                else if (!k.Value) s_Keys.Remove(k.Key);
+                if (k.Value) s_Keys.Add(k.Key);
+                else s_Keys.Remove(k.Key);
             }
             s_PendKeys.Clear();
-            inputString = typed.ToString();
         }
-
-        static Input() { Reset(); }
     }
 }

@@ -99,7 +99,7 @@ namespace UnityEngine
             s_Invokes.Add(new InvokeEntry { owner = this, method = methodName, due = Time.time + time, repeat = repeatRate });
         }
 
-        public void CancelInvoke()
+        void CancelInvoke()
         {
             foreach (InvokeEntry e in s_Invokes) if (e.owner == (object)this) e.dead = true;
         }
@@ -107,12 +107,6 @@ namespace UnityEngine
         public void CancelInvoke(string methodName)
         {
             foreach (InvokeEntry e in s_Invokes) if (e.owner == (object)this && e.method == methodName) e.dead = true;
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            foreach (InvokeEntry e in s_Invokes) if (e.owner == (object)this && !e.dead && e.method == methodName) return true;
-            return false;
         }
 
         internal static void RunInvokes()
@@ -146,10 +140,6 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(string methodName) { Coroutine.Stop(this, x => x.methodName == methodName); }
-
-        public void StopCoroutine(IEnumerator routine) { Coroutine.Stop(this, x => x.root == routine); }
-
-        public void StopCoroutine(Coroutine routine) { Coroutine.Stop(this, x => x == routine); }
 
         public void StopAllCoroutines() { Coroutine.StopAll(this); }
     }

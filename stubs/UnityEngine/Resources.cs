@@ -1,6 +1,5 @@
-// Stand-in for Unity's Resources (engine stand-in, no renderer): sounds load as blank placeholder clips; a view
-// shipped as Resources/<path>.json (embedded from src/Resources) loads as a prefab: a GameObject tree kept out of the
-// scene, whose components are made with the fields the file gives ("@name" names another object of the file).
+// Stand-in for Unity's Resources (engine stand-in, no renderer): sounds load as blank placeholder clips; a view shipped
+// as Resources/<path>.json (embedded from src/Resources) loads as a prefab, a GameObject tree kept out of the scene.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,7 +16,7 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 
-        public static Object Load(string path, Type type)
+        static Object Load(string path, Type type)
         {
             if (type == typeof(AudioClip)) return new AudioClip { name = path.Substring(path.LastIndexOf('/') + 1) };
             if (type != typeof(Object) && type != typeof(GameObject)) return null;
@@ -34,8 +33,8 @@ namespace UnityEngine
             return prefab;
         }
 
-        // The file: a list of objects { "name", "parent", "active", "position", "components": { type: { field: value } } };
-        // the first is the prefab returned, other objects without a parent are prefabs its fields name.
+        // The file: a list of objects { "name", "parent", "active", "position", "components": { type: { field: value } } },
+        // "@name" naming another; the first is the prefab returned, others without a parent are prefabs its fields name.
         static GameObject LoadPrefab(JsonElement file)
         {
             Dictionary<string, GameObject> objects = new Dictionary<string, GameObject>();
@@ -101,6 +100,6 @@ namespace UnityEngine
             return v.GetString();
         }
 
-        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
+        public static void UnloadUnusedAssets() { }
     }
 }

@@ -1,10 +1,10 @@
-// Stand-in for Unity's Screen (engine stand-in, no renderer): a size the Host sets, 1920x1080 by default.
+// Stand-in for Unity's Screen (engine stand-in, no renderer): a fixed 1920x1080 landscape screen.
 namespace UnityEngine
 {
     public static class Screen
     {
-        public static int width { get; set; } = 1920;
+        public static int width { get { return 1920; } }
 
-        public static int height { get; set; } = 1080;
+        public static int height { get { return 1080; } }
     }
 }

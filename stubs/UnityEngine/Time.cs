@@ -13,7 +13,7 @@ namespace UnityEngine
 
         public static float unscaledDeltaTime { get { return s_DeltaTime; } }
 
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedDeltaTime { get { return 0.02f; } }
 
         public static float fixedTime { get; internal set; }
 
@@ -22,7 +22,6 @@ namespace UnityEngine
         internal static void Reset()
         {
             s_Time = s_DeltaTime = fixedTime = 0f;
-            fixedDeltaTime = 0.02f;
             frameCount = 0;
             inFixedStep = false;
         }

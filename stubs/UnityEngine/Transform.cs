@@ -43,15 +43,13 @@ namespace UnityEngine
             set { m_LocalRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
         }
 
-        public Vector3 eulerAngles { get { return Wrap(rotation.eulerAngles); } set { rotation = Quaternion.Euler(value); } }
+        public Vector3 eulerAngles { get { return Wrap(rotation.eulerAngles); } }
 
         public Vector3 localEulerAngles { get { return Wrap(m_LocalRotation.eulerAngles); } set { m_LocalRotation = Quaternion.Euler(value); } }
 
         public Vector3 lossyScale { get { return m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); } }
 
         public Vector3 right { get { return rotation * Vector3.right; } }
-
-        public Vector3 up { get { return rotation * Vector3.up; } }
 
         public Vector3 forward { get { return rotation * Vector3.forward; } }
 

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
-using System.Text;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -19,7 +18,6 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             HttpClient client = Client();
             m_Task = Task.Run(async () =>
             {
@@ -57,15 +55,11 @@ namespace UnityEngine
             }
         }
 
-        public string url { get; private set; }
-
         public bool isDone { get { return m_Task.IsCompleted; } }
 
         public string error { get { m_Task.Wait(); return m_Error; } }
 
         public byte[] bytes { get { m_Task.Wait(); return m_Bytes; } }
-
-        public string text { get { return Encoding.UTF8.GetString(bytes); } }
 
         public Texture2D texture
         {

@@ -29,8 +29,6 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             PlayerPrefs.DeleteAll();
-            Screen.width = 1920;
-            Screen.height = 1080;
             Application.Reset();
             SceneManager.Reset();
             OpenedUrls.Clear();
@@ -43,7 +41,7 @@ namespace UnityEngine
             Time.Advance(dt);
             float frameTime = Time.time;
             RunStarts();
-            while (Time.fixedDeltaTime > 0f && Time.fixedTime < frameTime)
+            while (Time.fixedTime < frameTime)
             {
                 Time.inFixedStep = true;
                 Each("FixedUpdate");

@@ -7,12 +7,11 @@ namespace UnityEngine.SceneManagement
 
         internal Scene(string name) { m_Name = name; }
 
-        public string name { get { return m_Name ?? ""; } }
+        public string name { get { return m_Name; } }
     }
 
     public enum LoadSceneMode
     {
-        Single,
-        Additive
+        Single
     }
 }
