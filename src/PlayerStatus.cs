@@ -33,7 +33,7 @@ public class PlayerStatus : MonoBehaviour
         if (detectTouch && Input.GetMouseButtonDown(0) && Camera.main != null)
         {
             RaycastHit hit;
-            if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit) && hit.transform.GetComponentInParent<PlayerStatus>() == this)
+            if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit) && hit.collider.GetComponentInParent<PlayerStatus>() == this)
             {
                 PlayKaixinAnimator();
             }

@@ -82,6 +82,7 @@ public class WaterControl : MonoBehaviour
 					factor = 2436f / Screen.width;
 					ParticleTarget.transform.position = mPos + Vector3.up * (Mathf.Abs(gesture.Position.y - Screen.height / 3f) / 1000) * 7.5f + Vector3.up * (Mathf.Abs(gesture.Position.x - Screen.width / 2f) / 1000) * 6 + Vector3.right * (Mathf.Abs(gesture.Position.x - Screen.width / 2f) / 1000) * 5 + Vector3.right * (Mathf.Abs((gesture.Position.y - Screen.height / 3f)) / 1000) * 7;
 				}
+				AimAtTarget();
 
 				//粒子系统的旋转
 				float mAng = Vector2.Angle(new Vector2(WaterParticleGroupBox.LinearVelocity.x, WaterParticleGroupBox.LinearVelocity.y), new Vector2(1, 0));
@@ -112,6 +113,7 @@ public class WaterControl : MonoBehaviour
 				factor = 2436f / Screen.width;
 				ParticleTarget.transform.position = mPos + Vector3.up * (Mathf.Abs(touchPos.y - Screen.height / 3f) / 1000) * 7 * factor + Vector3.up * (Mathf.Abs(touchPos.x - Screen.width / 2f) / 1000) * 7 * factor + Vector3.right * (Mathf.Abs(touchPos.x - Screen.width / 2f) / 1000) * 5 * factor + Vector3.right * (Mathf.Abs((touchPos.y - Screen.height / 3f)) / 1000) * 7 * factor;
 			}
+			AimAtTarget();
 
 			//粒子系统的旋转
 			float mAng = Vector2.Angle(new Vector2(WaterParticleGroupBox.LinearVelocity.x, WaterParticleGroupBox.LinearVelocity.y), new Vector2(1, 0));
@@ -123,5 +125,10 @@ public class WaterControl : MonoBehaviour
 			transform.parent.localEulerAngles = new Vector3(0f, 0f, zRot);
 			yield return null;
 		}
+	}
+	void AimAtTarget()
+	{
+		Vector2 aim = ParticleTarget.transform.position - transform.position;
+		WaterParticleGroupBox.LinearVelocity = aim.normalized * WaterParticleGroupBox.LinearVelocity.magnitude;
 	}
 }

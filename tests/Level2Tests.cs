@@ -135,11 +135,42 @@ public class Level2Tests : GameTest
         Spray();
         Assert.Equal(0f, boat.luoxuanjiang.speed);
         Assert.Equal(new[] { 0f, 0f }, new[] { flames[0].emissionRate, flames[1].emissionRate });
-        Assert.InRange(boat.particleSpawner.transform.parent.localEulerAngles.z, 30f, 45f);
+        Assert.InRange(boat.particleSpawner.transform.parent.localEulerAngles.z, 10f, 25f);
         Assert.Contains("Fennu", dino.triggers);
         Host.Run(12f);
         Assert.Contains("Ganxie", dino.triggers);
         Assert.Equal(new[] { "title" }, scenes);
+    }
+
+    // Drags the finger until the spray's target sits on (x, y) and sprays there for a while.
+    void Aim(float x, float y)
+    {
+        Transform target = boat.particleSpawner.GetComponent<WaterControl>().ParticleTarget.transform;
+        Vector3 s = ScreenOf(new Vector3(x, y)), aim = s;
+        Host.Press(s.x, s.y);
+        Host.Run(0.5f);
+        for (int i = 0; i < 6; i++, Host.Step())
+        {
+            s += (aim - ScreenOf(target.position)) / 2;
+            Host.Move(s.x, s.y);
+        }
+        Host.Run(2f);
+        Host.Release();
+        Host.Step();
+    }
+
+    [Fact]
+    public void EachFireIsPutOutByAimingAtIt()
+    {
+        Build();
+        Host.Run(3f);
+        manager.fires.transform.GetChild(0).GetComponent<FireRayCaster>().EndPoint.transform.position = new Vector3(130f, -2.5f, 0f);
+        boat.transform.position = new Vector3(62f, 0f, 0f);
+        Host.Run(6f);
+        Aim(134f, 0f);
+        Assert.Equal(new[] { 20f, 0f }, new[] { flames[0].emissionRate, flames[1].emissionRate });
+        Aim(130f, -3f);
+        Assert.Equal(0f, flames[0].emissionRate);
     }
 
     [Fact]

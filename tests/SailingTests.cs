@@ -315,6 +315,20 @@ public class SailingTests : GameTest
     }
 
     [Fact]
+    public void ATapOnTheDinosaurAboardMakesItHappy()
+    {
+        BuildBoat();
+        GameObject dino = Child(boat.transform, "Dino", Vector3.up).gameObject;
+        dino.AddComponent<BoxCollider>();
+        Animator player = dino.AddComponent<Animator>();
+        dino.AddComponent<PlayerStatus>();
+        Host.Run(2f);
+        Vector3 s = ScreenOf(dino.transform.position);
+        Tap(s.x, s.y);
+        Assert.Contains("Kaixin", player.triggers);
+    }
+
+    [Fact]
     public void TheFingerGuideShowsAfterTheHintIntervalAndHidesOnTouch()
     {
         BuildLevel(true);
