@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
@@ -39,6 +40,7 @@ public class AdButton : MonoBehaviour
                             _binary.Binder = new AdMessageBinder();
                             _Tween.ResetToBeginning();
                             AdView.Message = (AdMessage)_binary.Deserialize(_stream);
+                            SetRandomList(AdView.Message);
                             _Ad.SetActive(true);
                             for (int i = 0; i < AdView.Message.ADItemMessages.Count; i++)
                             {
@@ -120,6 +122,21 @@ public class AdButton : MonoBehaviour
                 AdView.AdUrlRoot = "http://cn2.ads-host.example/ad/";
                 break;
         }
+    }
+
+    //Type 1、2 用的随机列表：本渠道列表最多取 MaxNum 个；2 全部打乱，1 只打乱 RandomAd 的，其余按原顺序排在前面
+    void SetRandomList(AdMessage message)
+    {
+        (List<int> _list, AdView._MaxNum) = App.MgrConfig._ExportType switch
+        {
+            ExportType.ApplePay => (message.AppleList, message.AppMaxNum),
+            ExportType.GoogleFree or ExportType.GooglePaid => (message.GoogleList, message.GoogleMaxNum),
+            ExportType.AmazonFree or ExportType.AmazonPaid => (message.AmazonList, message.AmazonMaxNum),
+            ExportType.HuaWeiFree or ExportType.HuaWeiPaid => (message.HuaWeiList, message.HuaWeiMaxNum),
+            _ => (message.OthersList, message.OthersMaxNum),
+        };
+        AdView.RandomList = _list.OrderBy(id => message.Type == 2 || message.ADItemMessages.Exists(a => a.AppID == id && a.RandomAd) ? Random.value : -1f)
+            .Take(AdView._MaxNum).ToList();
     }
 
     void CheckInAppOpenRateNum()

@@ -15,6 +15,11 @@ public class MgrPrefab : MonoBehaviour
         }
         view._Close = AddChild(go, "Close", new Vector3(1.4f, 0.7f, 0f), true);
         view.Init(onPass);
+        //显示要按的数字，一个数字一张图
+        for (int i = 0; i < view.digits.Length; i++)
+        {
+            AddChild(go, "Shown" + i, new Vector3((i - 1) * 0.3f, 0.3f, 0f), false).AddComponent<UISprite>().spriteName = view.digits[i].ToString();
+        }
         return view;
     }
 
@@ -41,7 +46,7 @@ public class MgrPrefab : MonoBehaviour
         return view;
     }
 
-    //界面根物体：自带只看 UI 层的正交 UI 相机，放在场景之外
+    //界面根物体：自带只看 UI 层的正交 UI 相机，放在场景之外；按钮后面铺满界面的碰撞体接住所有点击，下面的东西点不到
     GameObject CreateView(string name)
     {
         GameObject go = new GameObject(name);
@@ -53,6 +58,9 @@ public class MgrPrefab : MonoBehaviour
         cam.depth = 10f;
         cam.cullingMask = 1 << go.layer;
         go.AddComponent<UICamera>();
+        BoxCollider block = go.AddComponent<BoxCollider>();
+        block.center = new Vector3(0f, 0f, 2f);
+        block.size = new Vector3(2f * cam.aspect, 2f, 0f);
         return go;
     }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
@@ -12,12 +13,12 @@ using Xunit;
 public class AdTests : GameTest, IDisposable
 {
     readonly string m_Proxy = Environment.GetEnvironmentVariable("http_proxy");
-    readonly AdServer m_Server = new AdServer(new List<AdItemMessage>
+    readonly AdMessage m_Message = new AdMessage
     {
-        Ad(1, "BoatGame", 300),
-        Ad(2, "TrainGame", 250),
-        Ad(3, "PlaneGame", 280),
-    });
+        BGColor = new Color32(255, 255, 255, 0),
+        ADItemMessages = new List<AdItemMessage> { Ad(1, "BoatGame", 300), Ad(2, "TrainGame", 250), Ad(3, "PlaneGame", 280) },
+    };
+    readonly AdServer m_Server;
 
     GameObject m_Button;
     GameObject m_Icons;
@@ -25,6 +26,7 @@ public class AdTests : GameTest, IDisposable
 
     public AdTests()
     {
+        m_Server = new AdServer(m_Message);
         Environment.SetEnvironmentVariable("http_proxy", m_Server.Proxy);
         AdView.Message = null;
         App.MgrConfig._ExportType = ExportType.GoogleFree;
@@ -94,6 +96,12 @@ public class AdTests : GameTest, IDisposable
 
     bool ButtonReady() { return m_Button.GetComponent<UIEventListener>() != null && m_Button.GetComponent<UIEventListener>().onClick != null; }
 
+    static bool Loaded(AdView view, int count)
+    {
+        AdItem[] items = view._MoveView.GetComponentsInChildren<AdItem>();
+        return items.Length == count && Array.TrueForAll(items, a => a.GetComponent<UITexture>().mainTexture != null);
+    }
+
     [Fact]
     public void TheListIsFetchedTheViewOpensAndATappedAdPassesTheGateToItsStorePage()
     {
@@ -111,8 +119,7 @@ public class AdTests : GameTest, IDisposable
         Assert.Equal(new[] { "button_press" }, sounds);
         AdView view = UnityEngine.Object.FindObjectOfType<AdView>();
         Assert.NotNull(view);
-        RunUntil(() => view._MoveView.GetComponentsInChildren<AdItem>().Length == 2 &&
-            Array.TrueForAll(view._MoveView.GetComponentsInChildren<AdItem>(), a => a.GetComponent<UITexture>().mainTexture != null));
+        RunUntil(() => Loaded(view, 2));
         Assert.Equal(Color.white, view._BG.color);
         Assert.Equal(new Vector4(0, -318, 2000, 516), view._MoveView.GetComponent<UIPanel>().baseClipRegion);
         AdItem[] items = view._MoveView.GetComponentsInChildren<AdItem>();
@@ -128,6 +135,8 @@ public class AdTests : GameTest, IDisposable
         TapView(gate._Digits[(gate.digits[0] + 1) % 10]);
         Assert.Null(UnityEngine.Object.FindObjectOfType<NumLockView>());
         Tap(at.x, at.y);
+        Tap(at.x, at.y); // beside the gate's buttons: the gate holds it, the ad under it opens no second gate
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<NumLockView>());
         Assert.Empty(Host.OpenedUrls);
         PassGate();
         Assert.Equal(new[] { "https://store.example/google/3" }, Host.OpenedUrls);
@@ -188,7 +197,7 @@ public class AdTests : GameTest, IDisposable
         App.MgrConfig._ExportType = ExportType.ApplePay;
         App.MgrUnlock._CountryCode = "CN";
         Application.systemLanguage = SystemLanguage.ChineseSimplified;
-        m_Server.Files["ad.txt"] = AdServer.Message(new List<AdItemMessage> { Ad(3, "PlaneGame", 280) });
+        m_Server.Files["ad.txt"] = AdServer.Message(new AdMessage { ADItemMessages = new List<AdItemMessage> { Ad(3, "PlaneGame", 280) } });
         BuildScene();
         RunUntil(ButtonReady);
         Vector3 at = ScreenOf(m_Button.transform.position);
@@ -207,5 +216,36 @@ public class AdTests : GameTest, IDisposable
         Tap(ScreenOf(Vector3.zero).x, ScreenOf(Vector3.zero).y);
         PassGate();
         Assert.Equal(new[] { "https://store.example/apple/3" }, Host.OpenedUrls);
+    }
+
+    [Fact]
+    public void AnAllRandomListShowsItsAdsAndADragBringsTheThirdIntoViewForATap()
+    {
+        App.MgrConfig._AppID = 0;
+        m_Message.Type = 2;
+        m_Message.GoogleMaxNum = 3;
+        m_Server.Files["ad.txt"] = AdServer.Message(m_Message);
+        BuildScene();
+        RunUntil(ButtonReady);
+        Tap(ScreenOf(m_Button.transform.position).x, ScreenOf(m_Button.transform.position).y);
+        AdView view = UnityEngine.Object.FindObjectOfType<AdView>();
+        RunUntil(() => Loaded(view, 3));
+        AdItem[] items = view._MoveView.GetComponentsInChildren<AdItem>();
+        Assert.Equal(new[] { "BoatGame", "PlaneGame", "TrainGame" }, Array.ConvertAll(items, a => a.name).OrderBy(n => n));
+        Assert.True(ScreenOf(items[2].transform.position).y < 0);
+
+        // Dragged up by 800 pixels (427 units) the list stops where its 910-high content ends at the clip's 576-unit bottom.
+        Vector3 at = ScreenOf(items[1].transform.position);
+        Host.Press(at.x, at.y);
+        Host.Step();
+        Host.Move(at.x, at.y + 800);
+        Host.Step();
+        Host.Release();
+        Host.Step();
+        Assert.Null(UnityEngine.Object.FindObjectOfType<NumLockView>());
+        Assert.Equal(288 + 910 - 576, view._MoveView.transform.localPosition.y, 3);
+        at = ScreenOf(items[2].transform.position);
+        Tap(at.x, at.y);
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<NumLockView>());
     }
 }

@@ -44,13 +44,13 @@ public abstract class GameTest : IDisposable
         Tap(s.x, s.y);
     }
 
-    // Passes the grown-ups' gate by tapping its digits in order.
+    // Passes the grown-ups' gate by tapping the digits it shows, in order.
     protected static void PassGate()
     {
         NumLockView gate = UnityEngine.Object.FindObjectOfType<NumLockView>();
-        foreach (int digit in gate.digits)
+        foreach (UISprite shown in gate.GetComponentsInChildren<UISprite>())
         {
-            TapView(gate._Digits[digit]);
+            TapView(gate._Digits[int.Parse(shown.spriteName)]);
         }
     }
 

@@ -1,5 +1,6 @@
 // Stand-in for the ad list host (a service): an HTTP server and proxy on 127.0.0.1 (reached through http_proxy) serving
-// ".../ad.txt", an AdMessage written with BinaryFormatter from the ads it is given, and ".../img/<name>.jpg", blank images.
+// ".../ad.txt", the AdMessage it is given written with BinaryFormatter (its Type, BGColor, …MaxNum fields and ads as given,
+// every store's list all the ads in SortID order), and ".../img/<name>.jpg", blank images.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -22,10 +23,10 @@ public class AdServer : IDisposable
     // The URLs asked for, in order.
     public readonly List<string> Requests = new List<string>();
 
-    public AdServer(List<AdItemMessage> ads, int port = 0)
+    public AdServer(AdMessage message, int port = 0)
     {
-        Files["ad.txt"] = Message(ads);
-        foreach (AdItemMessage ad in ads)
+        Files["ad.txt"] = Message(message);
+        foreach (AdItemMessage ad in message.ADItemMessages)
         {
             AddImage(ad.IcoName, 150, 150);
             AddImage(ad.BigAdTexNameEn, 1000, ad.BigAdTexHeightEn);
@@ -40,27 +41,22 @@ public class AdServer : IDisposable
 
     public string Proxy { get { return "http://127.0.0.1:" + Port; } }
 
-    // The list file: a JSON array of ads with AdItemMessage's fields.
-    public static List<AdItemMessage> ReadList(string path)
+    // The ads file: an AdMessage in JSON, its Type, BGColor, …MaxNum fields and ADItemMessages (the ads, each with its RandomAd).
+    public static AdMessage Read(string path)
     {
-        return JsonSerializer.Deserialize<List<AdItemMessage>>(File.ReadAllText(path), new JsonSerializerOptions { IncludeFields = true });
+        return JsonSerializer.Deserialize<AdMessage>(File.ReadAllText(path), new JsonSerializerOptions { IncludeFields = true });
     }
 
-    // Type 0: every store's list holds all the ads, in SortID order.
-    public static byte[] Message(List<AdItemMessage> ads)
+    // The message with every store's list set to all its ads, in SortID order.
+    public static byte[] Message(AdMessage message)
     {
-        List<AdItemMessage> sorted = new List<AdItemMessage>(ads);
-        sorted.Sort((a, b) => a.SortID.CompareTo(b.SortID));
-        List<int> ids = sorted.ConvertAll(a => a.AppID);
-        AdMessage message = new AdMessage
-        {
-            Type = 0,
-            BGColor = new Color32(255, 255, 255, 255),
-            AppMaxNum = ids.Count, GoogleMaxNum = ids.Count, AmazonMaxNum = ids.Count, HuaWeiMaxNum = ids.Count, OthersMaxNum = ids.Count,
-            AppleList = new List<int>(ids), GoogleList = new List<int>(ids), AmazonList = new List<int>(ids),
-            HuaWeiList = new List<int>(ids), OthersList = new List<int>(ids),
-            ADItemMessages = sorted,
-        };
+        message.ADItemMessages.Sort((a, b) => a.SortID.CompareTo(b.SortID));
+        List<int> ids = message.ADItemMessages.ConvertAll(a => a.AppID);
+        message.AppleList = new List<int>(ids);
+        message.GoogleList = new List<int>(ids);
+        message.AmazonList = new List<int>(ids);
+        message.HuaWeiList = new List<int>(ids);
+        message.OthersList = new List<int>(ids);
         using (MemoryStream stream = new MemoryStream())
         {
             new BinaryFormatter().Serialize(stream, message);
