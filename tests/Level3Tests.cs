@@ -36,9 +36,7 @@ static class Sea
         cc.transform.position = new Vector3(0, 0, -10);
         GameObject boat = Obj("Boat", 0, -2.6f);
         cc._target = boat.transform;
-        Rigidbody rb = boat.AddComponent<Rigidbody>();
-        rb.useGravity = false;
-        rb.drag = 5;
+        boat.AddComponent<Rigidbody>().drag = 5;
         boat.AddComponent<SphereCollider>().radius = 2.11f;
         boat.AddComponent<FloatingNewObject>();
         B b = boat.AddComponent<B>();
@@ -46,10 +44,13 @@ static class Sea
         b.waveFX = Add<ParticleSystem>("WaveFX", 0, -3, boat.transform);
         Add<Animator>("Player", 0, -1.5f, boat.transform).gameObject.AddComponent<PlayerStatus>();
 
+        // The water's solid box (sized to its waves) lies the sphere's radius under the surface, so the boat floats on the waterline.
         GameObject water = Obj("WaterPlane", 200, -2.6f);
         water.SetActive(false);
+        water.AddComponent<BoxCollider>().center = new Vector3(-40, -7.11f, 0);
         WaterTester wt = Trigger<WaterTester>(water, 400, 10);
-        water.GetComponent<BoxCollider>().center = new Vector3(0, -5, 0);
+        water.GetComponents<BoxCollider>()[1].center = new Vector3(0, -5, 0);
+        wt.floatingType = FloatingType.ChangeColliderY;
         wt.width = 400;
         wt.waterSubdivisions = 400;
         wt.player = b;
@@ -85,7 +86,7 @@ static class Sea
 
     public static void SailTo(BaseSceneManager m, float x)
     {
-        m.playerTransform.position = new Vector3(x, -2.6f, 0);
+        m.playerTransform.position = new Vector3(x, m.playerTransform.position.y, 0);
         Host.Step();
         Host.Step();
     }
@@ -270,5 +271,47 @@ public class Level3Tests : GameTest
         Assert.False(boat.alwaysCreateWave);
         Assert.Equal(0.6f, boat.acceleration);
         Assert.Equal(3, boat.exploreForce);
+    }
+
+    // Holds a finger right of the boat until it passes x; gives the lowest and highest y on the way.
+    Vector2 Steer(float x)
+    {
+        Vector2 y = new Vector2(float.MaxValue, float.MinValue);
+        Host.Press(1900, 540);
+        for (int i = 0; i < 3000 && boat.transform.position.x < x; i++)
+        {
+            Host.Step();
+            y = new Vector2(Mathf.Min(y.x, boat.transform.position.y), Mathf.Max(y.y, boat.transform.position.y));
+        }
+        return y;
+    }
+
+    [Fact]
+    public void SteeredByTouchTheBoatKeepsTheWaterlineAndRidesABigWaveAndTheLift()
+    {
+        Build();
+        Rigidbody rb = boat.GetComponent<Rigidbody>();
+        rb.mass = 0.05f;
+        rb.drag = 0.5f;
+        boat.exploreForce = 0;
+        // The storm lasts until the wave, which starts ahead of the boat.
+        m.stormTri[3].transform.position += Vector3.right * 300;
+        m.waveTri.transform.position += Vector3.left * 30;
+        Device(CollectionItemType.Qidianzhuangzhi, 260);
+        Sea.Wake(m);
+
+        Vector2 calm = Steer(190);
+        Assert.True(App.MgrAudio.IsPlaying("rain"));
+        Assert.InRange(calm.x, -2.61f, -2.59f);
+        Assert.InRange(calm.y, -2.61f, -2.59f);
+        Assert.True(Steer(245).y > -2.55f);
+        Assert.Contains("big_wave", sounds);
+
+        Steer(262);
+        Host.Release();
+        Host.Run(2f);
+        Assert.InRange(boat.transform.position.y, -0.1f, 0.1f);
+        Host.Run(9f);
+        Assert.Equal(-2.6f, boat.transform.position.y, 2);
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for Unity's ParticleSystem (engine stand-in, no particles drawn: records emission, start values and play state;
-// particles fly straight and report collisions).
+// plays on awake, as Unity's does by default; particles fly straight and report collisions).
 using System;
 using System.Collections.Generic;
 
@@ -23,7 +23,7 @@ namespace UnityEngine
             public float death;
         }
 
-        [field: NonSerialized] public bool isPlaying { get; private set; }
+        [field: NonSerialized] public bool isPlaying { get; private set; } = true;
 
         public EmissionModule emission
         {

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Collider2D (engine stand-in: a world box from the transform, z ignored, no contact resolution).
+// Stand-in for Unity's Collider2D (engine stand-in: a world box from the transform, z ignored; contacts as for Collider, in x/y).
 namespace UnityEngine
 {
     public abstract class Collider2D : Behaviour

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Physics (engine stand-in: the fixed step, rays and spheres against collider boxes).
+// Stand-in for Unity's Physics (engine stand-in: the fixed step with plain contacts, rays and spheres against collider boxes).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -23,7 +23,7 @@ namespace UnityEngine
             foreach (Collider c in Colliders())
             {
                 Rigidbody rb = c.attachedRigidbody;
-                shapes.Add(new PhysicsContacts.Shape(c, rb, rb != null && !rb.isKinematic, c.isTrigger, c.WorldBounds(), () => new Collision(c)));
+                shapes.Add(new PhysicsContacts.Shape(c, rb, rb != null && !rb.isKinematic, c.isTrigger, c.WorldBounds, () => new Collision(c), d => rb.Push(d)));
             }
             s_Contacts.Step(shapes);
 
@@ -31,7 +31,7 @@ namespace UnityEngine
             foreach (Collider2D c in Physics2D.Colliders())
             {
                 Rigidbody2D rb = c.attachedRigidbody;
-                shapes.Add(new PhysicsContacts.Shape(c, rb, rb != null && !rb.isKinematic, c.isTrigger, c.WorldBounds(), () => new Collision2D()));
+                shapes.Add(new PhysicsContacts.Shape(c, rb, rb != null && !rb.isKinematic, c.isTrigger, c.WorldBounds, () => new Collision2D(), d => rb.Push(d)));
             }
             s_Contacts2D.Step(shapes);
         }

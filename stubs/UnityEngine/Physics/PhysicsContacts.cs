@@ -1,4 +1,5 @@
-// Stand-in for the contact bookkeeping inside Unity's physics: overlapping collider pairs and their Enter/Stay/Exit messages.
+// Stand-in for the contact bookkeeping inside Unity's physics: overlapping collider pairs and their Enter/Stay/Exit messages,
+// and plain contacts: a moving body is put out of a solid collider along the axis of least overlap of their boxes.
 using System;
 using System.Collections.Generic;
 
@@ -11,16 +12,20 @@ namespace UnityEngine
             public readonly Component collider, body;
             public readonly bool dynamic, trigger;
             public readonly Bounds box;
+            public readonly Func<Bounds> world;
             public readonly Func<object> collision;
+            public readonly Action<Vector3> push;
 
-            public Shape(Component collider, Component body, bool dynamic, bool trigger, Bounds box, Func<object> collision)
+            public Shape(Component collider, Component body, bool dynamic, bool trigger, Func<Bounds> world, Func<object> collision, Action<Vector3> push)
             {
                 this.collider = collider;
                 this.body = body;
                 this.dynamic = dynamic;
                 this.trigger = trigger;
-                this.box = box;
+                this.box = world();
+                this.world = world;
                 this.collision = collision;
+                this.push = push;
             }
         }
 
@@ -61,6 +66,8 @@ namespace UnityEngine
                         continue;
                     if ((!trigger && !a.dynamic && !b.dynamic) || !Overlap(a.box, b.box))
                         continue;
+                    if (!trigger)
+                        Separate(a, b);
                     if (a.collider.GetInstanceID() > b.collider.GetInstanceID())
                     {
                         Shape t = a; a = b; b = t;
@@ -102,6 +109,28 @@ namespace UnityEngine
             Vector3 amin = a.min, amax = a.max, bmin = b.min, bmax = b.max;
             return amin.x <= bmax.x && bmin.x <= amax.x && amin.y <= bmax.y && bmin.y <= amax.y
                 && (m_Dims == 2 || (amin.z <= bmax.z && bmin.z <= amax.z));
+        }
+
+        // Boxes as they are now (an earlier pair may have moved a body); both move half when both are dynamic.
+        private void Separate(Shape a, Shape b)
+        {
+            Bounds p = a.world(), q = b.world();
+            Vector3 o = Vector3.Min(p.max, q.max) - Vector3.Max(p.min, q.min), d = p.center - q.center;
+            if (o.x <= 0f || o.y <= 0f || (m_Dims == 3 && o.z <= 0f))
+                return;
+            Vector3 n = o.y <= o.x && (m_Dims == 2 || o.y <= o.z) ? new Vector3(0f, d.y < 0f ? -o.y : o.y, 0f)
+                : m_Dims == 2 || o.x <= o.z ? new Vector3(d.x < 0f ? -o.x : o.x, 0f, 0f) : new Vector3(0f, 0f, d.z < 0f ? -o.z : o.z);
+            float share = a.dynamic && b.dynamic ? 0.5f : 1f;
+            if (a.dynamic)
+                a.push(n * share);
+            if (b.dynamic)
+                b.push(n * -share);
+        }
+
+        // What is left of a velocity once its part against a push is taken away.
+        internal static Vector3 Stop(Vector3 v, Vector3 push)
+        {
+            return new Vector3(v.x * push.x < 0f ? 0f : v.x, v.y * push.y < 0f ? 0f : v.y, v.z * push.z < 0f ? 0f : v.z);
         }
 
         private static void Send(string message, Pair p, Shape self, Shape other)

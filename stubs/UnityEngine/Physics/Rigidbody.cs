@@ -1,4 +1,4 @@
-// Stand-in for Unity's Rigidbody (engine stand-in: plain integration, inertia taken as the mass, no contacts).
+// Stand-in for Unity's Rigidbody (engine stand-in: plain integration, inertia taken as the mass, plain contacts).
 namespace UnityEngine
 {
     public class Rigidbody : Component
@@ -55,12 +55,9 @@ namespace UnityEngine
             {
                 accel += Physics.gravity;
             }
-            Vector3 v = (velocity + accel * dt) * Mathf.Clamp01(1f - drag * dt);
+            Vector3 v = Hold((velocity + accel * dt) * Mathf.Clamp01(1f - drag * dt));
             Vector3 w = (m_AngularVelocity + angAccel * dt) * Mathf.Clamp01(1f - AngularDrag * dt);
             RigidbodyConstraints c = constraints;
-            if ((c & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0f;
-            if ((c & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0f;
-            if ((c & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0f;
             if ((c & RigidbodyConstraints.FreezeRotationX) != 0) w.x = 0f;
             if ((c & RigidbodyConstraints.FreezeRotationY) != 0) w.y = 0f;
             if ((c & RigidbodyConstraints.FreezeRotationZ) != 0) w.z = 0f;
@@ -77,6 +74,23 @@ namespace UnityEngine
             {
                 transform.rotation = Quaternion.AngleAxis(speed * dt * Mathf.Rad2Deg, w / speed) * transform.rotation;
             }
+        }
+
+        // A contact: moved out by d on the axes it may move along, losing its velocity into the other.
+        internal void Push(Vector3 d)
+        {
+            d = Hold(d);
+            transform.position += d;
+            velocity = PhysicsContacts.Stop(velocity, d);
+        }
+
+        private Vector3 Hold(Vector3 v)
+        {
+            RigidbodyConstraints c = constraints;
+            if ((c & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0f;
+            if ((c & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0f;
+            if ((c & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0f;
+            return v;
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Rigidbody2D (engine stand-in: plain integration in x/y, rotation about z, inertia taken as the mass).
+// Stand-in for Unity's Rigidbody2D (engine stand-in: plain integration in x/y, rotation about z, inertia taken as the mass, plain contacts).
 namespace UnityEngine
 {
     public class Rigidbody2D : Component
@@ -43,10 +43,8 @@ namespace UnityEngine
             {
                 return;
             }
-            Vector2 v = velocity + (accel + Physics2D.gravity * gravityScale) * dt;
+            Vector2 v = Hold(velocity + (accel + Physics2D.gravity * gravityScale) * dt);
             float w = (angularVelocity + angAccel * dt) * (1f / (1f + dt * AngularDrag));
-            if ((constraints & RigidbodyConstraints2D.FreezePositionX) != 0) v.x = 0f;
-            if ((constraints & RigidbodyConstraints2D.FreezePositionY) != 0) v.y = 0f;
             if ((constraints & RigidbodyConstraints2D.FreezeRotation) != 0) w = 0f;
             velocity = v;
             angularVelocity = w;
@@ -55,6 +53,21 @@ namespace UnityEngine
             {
                 transform.rotation = Quaternion.AngleAxis(w * dt, Vector3.forward) * transform.rotation;
             }
+        }
+
+        // A contact: moved out by d on the axes it may move along, losing its velocity into the other.
+        internal void Push(Vector3 d)
+        {
+            Vector2 held = Hold(d);
+            transform.position += (Vector3)held;
+            velocity = PhysicsContacts.Stop(velocity, held);
+        }
+
+        private Vector2 Hold(Vector2 v)
+        {
+            if ((constraints & RigidbodyConstraints2D.FreezePositionX) != 0) v.x = 0f;
+            if ((constraints & RigidbodyConstraints2D.FreezePositionY) != 0) v.y = 0f;
+            return v;
         }
     }
 }
