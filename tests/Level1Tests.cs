@@ -33,10 +33,11 @@ public class Level1Tests : GameTest
         level.SetActive(false);
         prefabs.SetActive(false);
         Rigidbody rb = boat.AddComponent<Rigidbody>();
-        rb.useGravity = false;
         rb.drag = drag;
-        rb.constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotation;
+        rb.constraints = RigidbodyConstraints.FreezeRotation;
         boat.AddComponent<BoxCollider>();
+        // The sea the boat rests on at y 0: a solid box with its top at y -0.5.
+        Add<BoxCollider>("Sea", level, 150f, -5.5f).size = new Vector3(400f, 10f, 100f);
         B b = boat.AddComponent<B>();
         b.acceleration = 30f;
         b.enginePos = boat.transform;

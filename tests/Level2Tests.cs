@@ -61,7 +61,12 @@ public class Level2Tests : GameTest
         manager.feiyu2Tri = Trigger(level, 56f);
         manager.bossTri = Trigger(level, 62f);
         manager.RailwayPos = new[] { Make("RailStart", level, 35f).transform, Make("RailEnd", level, 46f).transform };
-        Ferr2DT_PathTerrain rail = Add<Ferr2DT_PathTerrain>("Guidao", level, 40f);
+        // The rail runs flush with the sea to x 44, where the sea falls to its top at y -3.5 (the boss fight's waterline).
+        Transform sea = level.transform.Find("Sea");
+        sea.position = new Vector3(-3f, -5.5f, 0f);
+        sea.GetComponent<BoxCollider>().size = new Vector3(94f, 10f, 100f);
+        Add<BoxCollider>("Sea", level, 194f, -8.5f).size = new Vector3(300f, 10f, 100f);
+        Ferr2DT_PathTerrain rail = Add<Ferr2DT_PathTerrain>("Guidao", level, 40f, -1f);
         rail.transform.localScale = new Vector3(8f, 1f, 1f);
         rail.gameObject.AddComponent<MeshCollider>().enabled = false;
         manager.m_railwayFerr = new[] { rail };

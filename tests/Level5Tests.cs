@@ -54,7 +54,8 @@ static class LevelScene
         cam.transform.position = new Vector3(0, 0, -10);
         cam.gameObject.AddComponent<CameraController>()._target = boat;
         boat.gameObject.AddComponent<BoxCollider>().size = new Vector3(3, 1, 1);
-        boat.gameObject.AddComponent<Rigidbody>().useGravity = false;
+        boat.gameObject.AddComponent<Rigidbody>();
+        Add<BoxCollider>(root, "Sea", 150, -5.5f).size = new Vector3(400, 10, 100);
         mgr.gameObject.AddComponent<MgrExp>().enabled = false;
         mgr.playerTransform = boat;
         mgr.end = Add<Transform>(mgr.transform, "End");
@@ -73,9 +74,9 @@ static class LevelScene
         Host.Run(3.5f);
     }
 
-    public static void Sail(Transform boat, float x, float y = 0)
+    public static void Sail(Transform boat, float x, float? y = null)
     {
-        boat.position = new Vector3(x, y, 0);
+        boat.position = new Vector3(x, y ?? boat.position.y, 0);
         boat.GetComponent<Rigidbody>().velocity = Vector3.zero;
         Host.Step();
         Host.Step();
@@ -111,7 +112,7 @@ public class Level5Tests : GameTest
         {
             f.GetComponent<BoxCollider>().isTrigger = true;
             f.GetComponent<SphereCollider>().radius = 0.3f;
-            f.targetPos = Add<BoxCollider>(boat.transform, "SuckPos" + i, 0.8f - 1.6f * i, 1.5f).With(c => c.size = Vector3.one * 0.2f).transform;
+            f.targetPos = Add<BoxCollider>(boat.transform, "SuckPos" + i, 1.6f * i - 0.8f, 1.5f).With(c => c.isTrigger = true).With(c => c.size = Vector3.one * 0.2f).transform;
             f.boat = boat;
             f.userInput = mgr.GetComponent<UserInput>();
         });
@@ -157,7 +158,7 @@ public class Level5Tests : GameTest
         Open(root, mgr, boat.transform);
     }
 
-    void SailTo(float x, float y = 0) { Sail(boat.transform, x, y); }
+    void SailTo(float x, float? y = null) { Sail(boat.transform, x, y); }
 
     [Fact]
     public void SuckerfishStormRailAndTheFanAgainstTheFogsLeadToTitle()
@@ -243,9 +244,8 @@ public class Level5Tests : GameTest
     {
         root = Root();
         Scene5Boat_collider2D b = Add<Scene5Boat_collider2D>(root, "Boat", 0, 0, typeof(Rigidbody2D), typeof(BoxCollider2D));
-        b.GetComponent<Rigidbody2D>().gravityScale = 0;
         Fill(b);
-        Add<BoxCollider2D>(null, "Ground");
+        Add<BoxCollider2D>(null, "Ground", 0, -1).size = new Vector2(100, 1);
         root.gameObject.SetActive(true);
         UserInput.horizontalFactor = 1;
         UserInput.clampFactor = 0;

@@ -46,7 +46,7 @@ public class Level6Tests : GameTest
             Add<Rigidbody>(ice.transform, "Piece" + i, 110 + i * 0.2f, 0.5f, typeof(BoxCollider), typeof(SpriteRenderer)).isKinematic = true;
         foreach (BoxCollider piece in ice.GetComponentsInChildren<BoxCollider>())
             piece.enabled = false;
-        // Falling ice over the snow trigger: a scene's particle system that plays from the start, with collision messages.
+        // Falling ice over the snow trigger: a scene's particle system (it plays on awake) with collision messages.
         ParticleSystem chunks = mgr.iceParticle2 = Add<ParticleSystem>(root, "IceChunks", 100, 5, typeof(ParticleTrigger));
         chunks.GetComponent<ParticleTrigger>().boat = boat;
         chunks.transform.rotation = Quaternion.Euler(90, 0, 0);
@@ -55,7 +55,6 @@ public class Level6Tests : GameTest
         ParticleSystem.CollisionModule hits = chunks.collision;
         hits.enabled = hits.sendCollisionMessages = true;
         chunks.emissionRate = 0;
-        chunks.Play();
         Open(root, mgr, boat.transform);
     }
 
@@ -88,12 +87,13 @@ public class Level6Tests : GameTest
         Host.Run(1.5f);
         Assert.True(mgr.bgMaterial.GetColor("_Color1").b < day.b - 0.1f);
 
+        Hits hits = boat.gameObject.AddComponent<Hits>();
         SailTo(100);
         Host.Run(0.55f);
         Assert.True(mgr.iceParticle.emissionRate >= 80);
-        Assert.True(boat.GetComponent<Rigidbody>().velocity.y > -0.05f);
+        Assert.Equal(0, hits.count);
         Host.Run(1f);
-        Assert.True(boat.GetComponent<Rigidbody>().velocity.y < -0.05f);
+        Assert.True(hits.count > 0);
         SailTo(110);
         Host.Run(1f);
         Assert.All(ice.GetComponentsInChildren<Rigidbody>(), p => Assert.False(p.isKinematic));
@@ -156,5 +156,16 @@ public class Level6Tests : GameTest
         Assert.Equal(boat.transform, boat.hook.parent);
         Assert.Equal(RigidbodyConstraints2D.None, boat.hook.GetComponent<Rigidbody2D>().constraints);
         Assert.False(boat.isHooking);
+    }
+}
+
+// What a particle system's collision messages bring to the object hit.
+class Hits : MonoBehaviour
+{
+    public int count;
+
+    void OnParticleCollision(GameObject other)
+    {
+        count++;
     }
 }

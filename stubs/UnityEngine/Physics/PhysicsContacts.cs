@@ -111,20 +111,31 @@ namespace UnityEngine
                 && (m_Dims == 2 || (amin.z <= bmax.z && bmin.z <= amax.z));
         }
 
-        // Boxes as they are now (an earlier pair may have moved a body); both move half when both are dynamic.
+        // Boxes as they are now (an earlier pair may have moved a body). The way out is the shortest one, y first on a tie;
+        // both move half when both are dynamic.
         private void Separate(Shape a, Shape b)
         {
             Bounds p = a.world(), q = b.world();
-            Vector3 o = Vector3.Min(p.max, q.max) - Vector3.Max(p.min, q.min), d = p.center - q.center;
-            if (o.x <= 0f || o.y <= 0f || (m_Dims == 3 && o.z <= 0f))
-                return;
-            Vector3 n = o.y <= o.x && (m_Dims == 2 || o.y <= o.z) ? new Vector3(0f, d.y < 0f ? -o.y : o.y, 0f)
-                : m_Dims == 2 || o.x <= o.z ? new Vector3(d.x < 0f ? -o.x : o.x, 0f, 0f) : new Vector3(0f, 0f, d.z < 0f ? -o.z : o.z);
+            Vector3 up = q.max - p.min, down = p.max - q.min, push = Vector3.zero;
+            float least = float.PositiveInfinity;
+            foreach (int i in new[] { 1, 0, 2 })
+            {
+                float u = i == 0 ? up.x : i == 1 ? up.y : up.z, d = i == 0 ? down.x : i == 1 ? down.y : down.z;
+                if (i == m_Dims)
+                    continue;
+                if (u <= 0f || d <= 0f)
+                    return;
+                if (Mathf.Min(u, d) < least)
+                {
+                    least = Mathf.Min(u, d);
+                    push = new Vector3(i == 0 ? 1f : 0f, i == 1 ? 1f : 0f, i == 2 ? 1f : 0f) * (u <= d ? u : -d);
+                }
+            }
             float share = a.dynamic && b.dynamic ? 0.5f : 1f;
             if (a.dynamic)
-                a.push(n * share);
+                a.push(push * share);
             if (b.dynamic)
-                b.push(n * -share);
+                b.push(push * -share);
         }
 
         // What is left of a velocity once its part against a push is taken away.
