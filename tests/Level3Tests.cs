@@ -44,7 +44,8 @@ static class Sea
         b.waveFX = Add<ParticleSystem>("WaveFX", 0, -3, boat.transform);
         Add<Animator>("Player", 0, -1.5f, boat.transform).gameObject.AddComponent<PlayerStatus>();
 
-        // The water's solid box (sized to its waves) lies the sphere's radius under the surface, so the boat floats on the waterline.
+        // The water's solid box (375.4 wide and sized to its waves by ChangeColliderY) spans x -28 to 348 with its top the
+        // boat sphere's radius under the surface, so the boat floats with its pivot on the waterline.
         GameObject water = Obj("WaterPlane", 200, -2.6f);
         water.SetActive(false);
         water.AddComponent<BoxCollider>().center = new Vector3(-40, -7.11f, 0);

@@ -46,7 +46,8 @@ static class LevelScene
         }
     }
 
-    // The level's camera, boat body and manager with its end movie and the player's dinosaur; then the intro is skipped.
+    // The level's camera, boat body on the sea (a solid box, its top at y -0.5) and manager with its end movie and the
+    // player's dinosaur; then the intro is skipped.
     public static void Open(Transform root, BaseSceneManager mgr, Transform boat)
     {
         Camera cam = Add<Camera>(root, "Camera");
@@ -106,13 +107,14 @@ public class Level5Tests : GameTest
     XipanyuAnimation[] fish;
     Transform fogs;
 
+    // Each fish swims left to its seat on the boat (a trigger), the first to the rear one, so the second crosses no fish.
     XipanyuAnimation Fish(int i, Transform school)
     {
         return Add<XipanyuAnimation>(school, "Xipanyu" + i, 122 + i, 1.5f, typeof(Animator), typeof(BoxCollider), typeof(SphereCollider)).With(f =>
         {
             f.GetComponent<BoxCollider>().isTrigger = true;
             f.GetComponent<SphereCollider>().radius = 0.3f;
-            f.targetPos = Add<BoxCollider>(boat.transform, "SuckPos" + i, 1.6f * i - 0.8f, 1.5f).With(c => c.isTrigger = true).With(c => c.size = Vector3.one * 0.2f).transform;
+            f.targetPos = Add<BoxCollider>(boat.transform, "SuckPos" + i, 1.6f * i - 0.8f, 1.5f).With(c => c.size = Vector3.one * 0.2f).With(c => c.isTrigger = true).transform;
             f.boat = boat;
             f.userInput = mgr.GetComponent<UserInput>();
         });
