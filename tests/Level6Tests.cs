@@ -159,7 +159,7 @@ public class Level6Tests : GameTest
     }
 }
 
-// What a particle system's collision messages bring to the object hit.
+// Counts the particles that reach its object (a particle system's collision message).
 class Hits : MonoBehaviour
 {
     public int count;

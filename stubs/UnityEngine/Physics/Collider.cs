@@ -1,4 +1,5 @@
-// Stand-in for Unity's Collider (engine stand-in: a world box from the transform; a moving body is put out of a solid one along the axis of least overlap, no friction, bounce or spin).
+// Stand-in for Unity's Collider (engine stand-in: a world box from the transform; a moving body is put out of a solid
+// one along the axis of least overlap, no friction, bounce or spin).
 namespace UnityEngine
 {
     public abstract class Collider : Component

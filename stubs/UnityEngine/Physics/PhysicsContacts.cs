@@ -120,9 +120,9 @@ namespace UnityEngine
             float least = float.PositiveInfinity;
             foreach (int i in new[] { 1, 0, 2 })
             {
-                float u = i == 0 ? up.x : i == 1 ? up.y : up.z, d = i == 0 ? down.x : i == 1 ? down.y : down.z;
-                if (i == m_Dims)
+                if (i >= m_Dims)
                     continue;
+                float u = i == 0 ? up.x : i == 1 ? up.y : up.z, d = i == 0 ? down.x : i == 1 ? down.y : down.z;
                 if (u <= 0f || d <= 0f)
                     return;
                 if (Mathf.Min(u, d) < least)
