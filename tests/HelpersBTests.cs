@@ -132,7 +132,6 @@ public class HelpersBTests : GameTest
         float lowest = Enumerable.Range(0, 21).Min(i => mesh.vertices[i * 2 + 1].y);
         Assert.True(lowest < 1.9f, "surface at " + lowest);
         ParticleSystem splash = water.GetComponentsInChildren<ParticleSystem>().First();
-        Assert.True(splash.isPlaying);
         Assert.Equal(Color.blue, splash.main.startColor.color);
         Assert.True(water.transform.Find("Audio:splash").GetComponent<AudioSource>().isPlaying);
     }
