@@ -126,6 +126,7 @@ public class WaterControl : MonoBehaviour
 			yield return null;
 		}
 	}
+
 	void AimAtTarget()
 	{
 		Vector2 aim = ParticleTarget.transform.position - transform.position;

@@ -118,17 +118,16 @@ namespace UnityEngine
             Bounds p = a.world(), q = b.world();
             Vector3 up = q.max - p.min, down = p.max - q.min, push = Vector3.zero;
             float least = float.PositiveInfinity;
-            foreach (int i in new[] { 1, 0, 2 })
+            Vector3[] axes = { Vector3.up, Vector3.right, Vector3.forward };
+            for (int i = 0; i < m_Dims; i++)
             {
-                if (i >= m_Dims)
-                    continue;
-                float u = i == 0 ? up.x : i == 1 ? up.y : up.z, d = i == 0 ? down.x : i == 1 ? down.y : down.z;
+                float u = Vector3.Dot(up, axes[i]), d = Vector3.Dot(down, axes[i]);
                 if (u <= 0f || d <= 0f)
                     return;
                 if (Mathf.Min(u, d) < least)
                 {
                     least = Mathf.Min(u, d);
-                    push = new Vector3(i == 0 ? 1f : 0f, i == 1 ? 1f : 0f, i == 2 ? 1f : 0f) * (u <= d ? u : -d);
+                    push = axes[i] * (u <= d ? u : -d);
                 }
             }
             float share = a.dynamic && b.dynamic ? 0.5f : 1f;
