@@ -124,7 +124,7 @@ public class AdButton : MonoBehaviour
         }
     }
 
-    //Type 1、2 用的随机列表：本渠道列表最多取 MaxNum 个；2 全部打乱，1 只打乱 RandomAd 的，其余按原顺序排在前面
+    //Type 1、2 用的随机列表：本渠道列表去掉自己后最多取 MaxNum 个；2 全部打乱，1 只打乱 RandomAd 的，其余按原顺序排在前面
     void SetRandomList(AdMessage message)
     {
         (List<int> _list, AdView._MaxNum) = App.MgrConfig._ExportType switch
@@ -135,7 +135,7 @@ public class AdButton : MonoBehaviour
             ExportType.HuaWeiFree or ExportType.HuaWeiPaid => (message.HuaWeiList, message.HuaWeiMaxNum),
             _ => (message.OthersList, message.OthersMaxNum),
         };
-        AdView.RandomList = _list.OrderBy(id => message.Type == 2 || message.ADItemMessages.Exists(a => a.AppID == id && a.RandomAd) ? Random.value : -1f)
+        AdView.RandomList = _list.Where(id => id != App.MgrConfig._AppID).OrderBy(id => message.Type == 2 || message.ADItemMessages.Exists(a => a.AppID == id && a.RandomAd) ? Random.value : -1f)
             .Take(AdView._MaxNum).ToList();
     }
 

@@ -12,6 +12,7 @@ public class MgrPrefab : MonoBehaviour
         for (int n = 0; n < 10; n++)
         {
             view._Digits[n] = AddChild(go, n.ToString(), new Vector3((n - 4.5f) * 0.3f, -0.3f, 0f), true);
+            view._Digits[n].AddComponent<UISprite>().spriteName = n.ToString();
         }
         view._Close = AddChild(go, "Close", new Vector3(1.4f, 0.7f, 0f), true);
         view.Init(onPass);

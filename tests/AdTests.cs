@@ -192,12 +192,14 @@ public class AdTests : GameTest, IDisposable
     }
 
     [Fact]
-    public void ApplePayInChinaShowsTheOnlyAdCentredWithItsChineseImageAndAppleLink()
+    public void ApplePayInChinaWithOneAdAfterItsOwnShowsThatAdCentredWithItsChineseImageAndAppleLink()
     {
         App.MgrConfig._ExportType = ExportType.ApplePay;
         App.MgrUnlock._CountryCode = "CN";
         Application.systemLanguage = SystemLanguage.ChineseSimplified;
-        m_Server.Files["ad.txt"] = AdServer.Message(new AdMessage { ADItemMessages = new List<AdItemMessage> { Ad(3, "PlaneGame", 280) } });
+        // Type 1 with MaxNum 1, this app's own ad (id 2) first: the one place goes to the other ad.
+        m_Server.Files["ad.txt"] = AdServer.Message(new AdMessage { Type = 1, AppMaxNum = 1,
+            ADItemMessages = new List<AdItemMessage> { Ad(2, "TrainGame", 250), Ad(3, "PlaneGame", 280) } });
         BuildScene();
         RunUntil(ButtonReady);
         Vector3 at = ScreenOf(m_Button.transform.position);
@@ -205,8 +207,8 @@ public class AdTests : GameTest, IDisposable
         AdView view = UnityEngine.Object.FindObjectOfType<AdView>();
         RunUntil(() => view._MoveView.GetComponentInChildren<AdItem>() != null &&
             view._MoveView.GetComponentInChildren<AdItem>().GetComponent<UITexture>().mainTexture != null);
-        Assert.Equal(new[] { "http://cn.ads-host.example/ad/ad.txt", "http://cn.ads-host.example/ad/img/planegame_ico.jpg",
-            "http://cn.ads-host.example/ad/img/planegame_cn.jpg" }, m_Server.Requests);
+        Assert.Equal(new[] { "http://cn.ads-host.example/ad/ad.txt", "http://cn.ads-host.example/ad/img/traingame_ico.jpg",
+            "http://cn.ads-host.example/ad/img/planegame_ico.jpg", "http://cn.ads-host.example/ad/img/planegame_cn.jpg" }, m_Server.Requests);
         Assert.Equal(1, view._MoveView.transform.childCount);
         Assert.False(view._MoveView.GetComponent<UIScrollView>().enabled);
         AdItem item = view._MoveView.GetComponentInChildren<AdItem>();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Firebase.Analytics;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -44,13 +45,13 @@ public abstract class GameTest : IDisposable
         Tap(s.x, s.y);
     }
 
-    // Passes the grown-ups' gate by tapping the digits it shows, in order.
+    // Passes the grown-ups' gate by tapping, in order, the buttons that show the digits it shows.
     protected static void PassGate()
     {
-        NumLockView gate = UnityEngine.Object.FindObjectOfType<NumLockView>();
-        foreach (UISprite shown in gate.GetComponentsInChildren<UISprite>())
+        UISprite[] sprites = UnityEngine.Object.FindObjectOfType<NumLockView>().GetComponentsInChildren<UISprite>();
+        foreach (UISprite shown in sprites.Where(s => s.name.StartsWith("Shown")))
         {
-            TapView(gate._Digits[int.Parse(shown.spriteName)]);
+            TapView(sprites.First(s => s.GetComponent<BoxCollider>() != null && s.spriteName == shown.spriteName).gameObject);
         }
     }
 
