@@ -103,8 +103,14 @@ public class Level4Tests : GameTest
         Host.Run(1.5f);
         Assert.True(m.waterMR1.material.GetColor("_Color").b > night.b);
 
-        Sea.SailTo(m, 300);
+        // Its engine behind and below its centre, steered into the rescue; stopped there, it rests upright on the water.
+        Scene4Boat boat = m.playerTransform.GetComponent<Scene4Boat>();
+        boat.enginePos.localPosition = new Vector3(-1.5f, -1, 0);
+        Sea.SailTo(m, 297);
+        Level1Tests.SailTo(boat, 300);
+        Host.Release();
         Host.Run(7.5f);
+        Assert.True(Vector3.Angle(m.playerTransform.right, Vector3.right) < 5);
         LineRenderer rope = m.GetComponent<LineRenderer>();
         for (int i = 0; i < 2; i++)
         {
@@ -118,6 +124,7 @@ public class Level4Tests : GameTest
             Host.Run(3f);
             Assert.Equal(m.playerTransform, m.m_xunmenglong.transform.parent);
             Assert.Contains("Tiao", m.m_xunmenglong.GetComponent<Animator>().triggers);
+            Assert.True(Vector3.Angle(m.playerTransform.right, Vector3.right) < 5);
         }
         Host.Run(8f);
         Assert.Equal(new[] { "title" }, scenes);

@@ -94,12 +94,16 @@ public class Level6Tests : GameTest
         Assert.Equal(0, hits.count);
         Host.Run(1f);
         Assert.True(hits.count > 0);
-        SailTo(110);
-        Host.Run(1f);
+        SailTo(108);
+        Level1Tests.SailTo(boat, 111);
+        Host.Release();
+        Host.Run(2f);
         Assert.All(ice.GetComponentsInChildren<Rigidbody>(), p => Assert.False(p.isKinematic));
         Assert.True(ice.transform.GetChild(4).GetComponent<SpriteRenderer>().color.a < 1);
 
-        SailTo(120);
+        // Steered forward, the boat pushes the pieces of ice resting in its way aside and reaches the octopus.
+        Level1Tests.SailTo(boat, 120);
+        Host.Release();
         Assert.False(boat.canMove);
         Host.Run(2.6f);
         Assert.False(mgr.snow.activeSelf);

@@ -23,7 +23,8 @@ namespace UnityEngine
             foreach (Collider c in Colliders())
             {
                 Rigidbody rb = c.attachedRigidbody;
-                shapes.Add(new PhysicsContacts.Shape(c, rb, rb != null && !rb.isKinematic, c.isTrigger, c.WorldBounds, () => new Collision(c), d => rb.Push(d)));
+                shapes.Add(new PhysicsContacts.Shape(c, rb, rb != null && !rb.isKinematic, c.isTrigger, rb != null ? rb.mass : 0f, c.WorldBounds,
+                    () => new Collision(c), () => rb.velocity, (d, dv) => rb.Push(d, dv)));
             }
             s_Contacts.Step(shapes);
 
@@ -31,7 +32,8 @@ namespace UnityEngine
             foreach (Collider2D c in Physics2D.Colliders())
             {
                 Rigidbody2D rb = c.attachedRigidbody;
-                shapes.Add(new PhysicsContacts.Shape(c, rb, rb != null && !rb.isKinematic, c.isTrigger, c.WorldBounds, () => new Collision2D(), d => rb.Push(d)));
+                shapes.Add(new PhysicsContacts.Shape(c, rb, rb != null && !rb.isKinematic, c.isTrigger, rb != null ? rb.mass : 0f, c.WorldBounds,
+                    () => new Collision2D(), () => rb.velocity, (d, dv) => rb.Push(d, dv)));
             }
             s_Contacts2D.Step(shapes);
         }

@@ -1,5 +1,6 @@
 // Stand-in for the contact bookkeeping inside Unity's physics: overlapping collider pairs and their Enter/Stay/Exit messages,
-// and plain contacts: a moving body is put out of a solid collider along the axis of least overlap of their boxes.
+// and plain contacts: a moving body is put out of a solid collider along the axis of least overlap of their boxes; two moving
+// bodies share the way out by their masses and meet in an inelastic push.
 using System;
 using System.Collections.Generic;
 
@@ -11,20 +12,26 @@ namespace UnityEngine
         {
             public readonly Component collider, body;
             public readonly bool dynamic, trigger;
+            public readonly float mass;
             public readonly Bounds box;
             public readonly Func<Bounds> world;
             public readonly Func<object> collision;
-            public readonly Action<Vector3> push;
+            public readonly Func<Vector3> velocity;
+            public readonly Action<Vector3, Vector3> push;
 
-            public Shape(Component collider, Component body, bool dynamic, bool trigger, Func<Bounds> world, Func<object> collision, Action<Vector3> push)
+            // push: moved by the first vector, its velocity changed by the second.
+            public Shape(Component collider, Component body, bool dynamic, bool trigger, float mass, Func<Bounds> world, Func<object> collision,
+                Func<Vector3> velocity, Action<Vector3, Vector3> push)
             {
                 this.collider = collider;
                 this.body = body;
                 this.dynamic = dynamic;
                 this.trigger = trigger;
+                this.mass = mass;
                 this.box = world();
                 this.world = world;
                 this.collision = collision;
+                this.velocity = velocity;
                 this.push = push;
             }
         }
@@ -111,8 +118,9 @@ namespace UnityEngine
                 && (m_Dims == 2 || (amin.z <= bmax.z && bmin.z <= amax.z));
         }
 
-        // Boxes as they are now (an earlier pair may have moved a body). The way out is the shortest one, y first on a tie;
-        // both move half when both are dynamic.
+        // Boxes as they are now (an earlier pair may have moved a body). The way out is the shortest one, y first on a tie.
+        // Two dynamic bodies share it by their masses (the lighter moves the more) and, if they close in along it, both take
+        // their common velocity along it; a dynamic body against any other collider goes all the way and stops along it.
         private void Separate(Shape a, Shape b)
         {
             Bounds p = a.world(), q = b.world();
@@ -130,17 +138,15 @@ namespace UnityEngine
                     push = axes[i] * (u <= d ? u : -d);
                 }
             }
-            float share = a.dynamic && b.dynamic ? 0.5f : 1f;
+            float share = !b.dynamic ? 1f : !a.dynamic ? 0f : b.mass / (a.mass + b.mass);
+            Vector3 n = push.normalized;
+            float va = a.dynamic ? Vector3.Dot(a.velocity(), n) : 0f, vb = b.dynamic ? Vector3.Dot(b.velocity(), n) : 0f;
+            float common = va * (1f - share) + vb * share;
+            bool closing = va < vb;
             if (a.dynamic)
-                a.push(push * share);
+                a.push(push * share, closing ? n * (common - va) : Vector3.zero);
             if (b.dynamic)
-                b.push(push * -share);
-        }
-
-        // What is left of a velocity once its part against a push is taken away.
-        internal static Vector3 Stop(Vector3 v, Vector3 push)
-        {
-            return new Vector3(v.x * push.x < 0f ? 0f : v.x, v.y * push.y < 0f ? 0f : v.y, v.z * push.z < 0f ? 0f : v.z);
+                b.push(push * (share - 1f), closing ? n * (common - vb) : Vector3.zero);
         }
 
         private static void Send(string message, Pair p, Shape self, Shape other)

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Rigidbody (engine stand-in: plain integration, inertia taken as the mass, plain contacts).
+// Stand-in for Unity's Rigidbody (engine stand-in: plain integration, inertia taken as the mass, plain contacts that take its spin).
 namespace UnityEngine
 {
     public class Rigidbody : Component
@@ -76,12 +76,12 @@ namespace UnityEngine
             }
         }
 
-        // A contact: moved out by d on the axes it may move along, losing its velocity into the other.
-        internal void Push(Vector3 d)
+        // A contact: moved out by d and its velocity changed by dv on the axes it may move along; friction takes its spin.
+        internal void Push(Vector3 d, Vector3 dv)
         {
-            d = Hold(d);
-            transform.position += d;
-            velocity = PhysicsContacts.Stop(velocity, d);
+            transform.position += Hold(d);
+            velocity += Hold(dv);
+            m_AngularVelocity = Vector3.zero;
         }
 
         private Vector3 Hold(Vector3 v)

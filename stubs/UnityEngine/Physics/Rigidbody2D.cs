@@ -1,4 +1,4 @@
-// Stand-in for Unity's Rigidbody2D (engine stand-in: plain integration in x/y, rotation about z, inertia taken as the mass, plain contacts).
+// Stand-in for Unity's Rigidbody2D (engine stand-in: plain integration in x/y, rotation about z, inertia taken as the mass, plain contacts that take its spin).
 namespace UnityEngine
 {
     public class Rigidbody2D : Component
@@ -55,12 +55,12 @@ namespace UnityEngine
             }
         }
 
-        // A contact: moved out by d on the axes it may move along, losing its velocity into the other.
-        internal void Push(Vector3 d)
+        // A contact: moved out by d and its velocity changed by dv on the axes it may move along; friction takes its spin.
+        internal void Push(Vector3 d, Vector3 dv)
         {
-            Vector2 held = Hold(d);
-            transform.position += (Vector3)held;
-            velocity = PhysicsContacts.Stop(velocity, held);
+            transform.position += (Vector3)Hold(d);
+            velocity += Hold(dv);
+            angularVelocity = 0f;
         }
 
         private Vector2 Hold(Vector2 v)
