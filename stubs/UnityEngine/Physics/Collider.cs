@@ -1,5 +1,5 @@
 // Stand-in for Unity's Collider (engine stand-in: a world box from the transform; a moving body is put out of a solid
-// one along the axis of least overlap, no friction, bounce or spin).
+// one along the axis of least overlap, losing its spin; no bounce).
 namespace UnityEngine
 {
     public abstract class Collider : Component
