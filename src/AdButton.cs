@@ -76,7 +76,7 @@ public class AdButton : MonoBehaviour
     {
         UIEventListener.Get(_Button).onClick = null;
         App.MgrAudio.MultPlay("button_press");
-        if (Application.internetReachability != NetworkReachability.NotReachable)
+        if (Application.internetReachability != NetworkReachability.NotReachable && AdView.Message != null)
         {
             Object _prefab = Resources.Load("Ad/AdView");
             Instantiate(_prefab as GameObject);

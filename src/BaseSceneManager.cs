@@ -23,6 +23,7 @@ public class BaseSceneManager : MonoBehaviour
     public SpriteRenderer rightBtn;
 
     public WaterTester m_water;
+    bool endLoading;
 
     protected void Start()
     {
@@ -208,6 +209,8 @@ public class BaseSceneManager : MonoBehaviour
         );
         App.MgrTool.YieldMethod(4, () =>
         {
+            if (endLoading) return;
+            endLoading = true;
             FireBaseAnalytic.LogEvent("End_Exp" + expSceneNumber.ToString());
             App.MgrLevel.Load("title", 0.3f, LoadType.LoadingCacheStreamFadeAsync);
         }
@@ -216,6 +219,8 @@ public class BaseSceneManager : MonoBehaviour
 
     void OnFingerDown_End(FingerDownEvent eventData)
     {
+        if (endLoading) return;
+        endLoading = true;
         FireBaseAnalytic.LogEvent("End_Exp" + expSceneNumber.ToString());
         App.MgrLevel.Load("title", 0.3f, LoadType.LoadingCacheStreamFadeAsync);
         App.MgrAudio.DestroyAudio("yeah", 0.5f);

@@ -46,6 +46,7 @@ public class CameraController : MonoBehaviour {
     protected float _shakeDecay;
     protected float _shakeDuration;
     protected float _currentZoom;
+    protected float _zoomVelocity;
     protected Camera _camera;
     protected virtual void Start()
     {
@@ -129,8 +130,7 @@ public class CameraController : MonoBehaviour {
     protected virtual void Zoom()
     {
         float speed = Mathf.Abs(_targetController.Speed);
-        float a = 0f;
-        _currentZoom = Mathf.SmoothDamp(_currentZoom, speed / 5 * (MaximumZoom - MinimumZoom) + MinimumZoom, ref a, ZoomSpeed);
+        _currentZoom = Mathf.SmoothDamp(_currentZoom, speed / 5 * (MaximumZoom - MinimumZoom) + MinimumZoom, ref _zoomVelocity, ZoomSpeed);
         _camera.fieldOfView = 70 + _currentZoom;
         if (camera2th)
         {

@@ -70,8 +70,8 @@ public class CameraFollow : MonoBehaviour {
 		//插值算法：插值是使摄像机跟随目标移动更平滑
 
 		
-		x = Mathf.Lerp(m_Transform.position.x, _Target.position.x, Time.time * _XSmooth) + _XOffset;
-		y = Mathf.Lerp(m_Transform.position.y, _Target.position.y, Time.time * _YSmooth) + _YOffset;
+		x = Mathf.Lerp(m_Transform.position.x, _Target.position.x + _XOffset, Time.deltaTime * _XSmooth);
+		y = Mathf.Lerp(m_Transform.position.y, _Target.position.y + _YOffset, Time.deltaTime * _YSmooth);
 		
 		
 		if( m_Limit )

@@ -86,7 +86,7 @@ public class CloudSmartMove : MonoBehaviour
 					
 					m_HideFlag = false;
 					m_Sprite.enabled = true;
-		            m_Transform.position = new Vector3((m_Camera.position.x - (_MoveWidth * 0.5f)), m_Y + m_Camera.position.y, m_Transform.position.z);
+		            m_Transform.position = new Vector3((m_Camera.position.x + (_MoveWidth * 0.5f)), m_Y + m_Camera.position.y, m_Transform.position.z);
 		    		m_Speed = Random.Range(_MinSpeed, _MaxSpeed);
 		            m_Transform.localScale = Vector3.one * Random.Range(0.8f,1.2f);
 					

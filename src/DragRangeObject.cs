@@ -42,8 +42,6 @@ public class DragRangeObject : DragObject
     Vector3 m_RePos;
     protected override void OnEnable()
     {
-        // _CenterPos is written only in OnDrawGizmosSelected, so Init reads whatever value was
-        // stored with the object.
         base.OnEnable();
 
         Init();
@@ -61,6 +59,7 @@ public class DragRangeObject : DragObject
         // 10 high and 15 wide.
         float screenHeight = Camera.main.orthographicSize * 2;
         float screenWidth = Camera.main.aspect * Camera.main.orthographicSize * 2;
+        _CenterPos = new Vector3(m_Transform.position.x + _FixCenter.x, m_Transform.position.y + _FixCenter.y);
 
         //方向为左偏移
         float revise = (_MoveRange.x - screenWidth) * 0.5f;

@@ -43,6 +43,8 @@ public class FingerGuideSlide : MonoBehaviour
 
     void OnDisable()
     {
+        CancelInvoke("FingerGuideShow");
+        StopAllCoroutines();
         for (int i = 0; i < myFinger.Length; i++)
         {
             myFinger[i].depthTween.enabled = false; //手指深度關閉
@@ -112,8 +114,8 @@ public class FingerGuideSlide : MonoBehaviour
     }
 
     /// <summary>
-    /// Restarts the cycle, so the loop never ends on its own. It stops only when the object is
-    /// deactivated or destroyed.
+    /// Restarts the cycle, so the loop never ends on its own. It stops only when the object or
+    /// this script is disabled, or destroyed.
     /// </summary>
     protected void TipResetting()       //會重置一些手的初始值
     {

@@ -133,7 +133,6 @@ public class FujielongStatus : JianlongStatus
     {
         // Once set, gameOver blocks every later Fennu and Kaixin.
         gameOver = true;
-        player.SetTrigger("Ganxie");
         if (!gameover)
         {
             player.SetTrigger("Ganxie");

@@ -88,7 +88,7 @@ public class Scene1Boat : BaseBoatController
             
             yield return new WaitForSeconds(Random.Range(0.1f, 0.5f));
         }
-        hainiaoOnBoat = true;
+        hainiaoOnBoat = type == 0;
     }
     void OnTriggerEnter(Collider other)
     {

@@ -19,7 +19,7 @@ public class Scene3Boat : BaseBoatController
 		{
 			iw.AddForceAtPosition(base.transform.right * UserInput.horizontalFactor * acceleration, enginePos.position);
 		}
-		System.Type type = waveFX.emission.GetType();
+		System.Type type = typeof(ParticleSystem.EmissionModule);
 		System.Reflection.PropertyInfo propertyInfo = type.GetProperty("rateOverTime");
 		if ((bool)waveFX)
 		{

@@ -169,7 +169,7 @@ public class Scene3Manager : BaseSceneManager
         {
             newFish.GetComponent<SpriteRenderer>().DOColor(new Color(1, 1, 1, 0), 4f).SetEase(Ease.InQuint).OnComplete(() =>
               {
-                  newFish.SetActive(false);
+                  Destroy(newFish);
               });
         });
 

@@ -26,8 +26,7 @@ public class Scene4Boat : BaseBoatController {
 
 		//modify the emission of the wave bubble fx
 		System.Type fxType;
-		var emission = waveFX.emission;
-		fxType = emission.GetType();
+		fxType = typeof(ParticleSystem.EmissionModule);
 		var fxProp = fxType.GetProperty("rateOverTime");
 		if (waveFX != null) {
 			float rate = accelerationDirection != 1 ? 0 : Mathf.Abs (UserInput.clampFactor) * particleEmissionAmount / 4f;

@@ -30,8 +30,7 @@ public class Scene5Boat : BaseBoatController {
             iw.AddForceAtPosition(transform.right * UserInput.horizontalFactor * acceleration, enginePos.position);
         }
 
-        var tmpModule = waveFX.emission;
-        var tmpAttributes = tmpModule.GetType();
+        var tmpAttributes = typeof(ParticleSystem.EmissionModule);
         var rateProp = tmpAttributes.GetProperty("rateOverTime");
 
 

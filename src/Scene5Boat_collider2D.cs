@@ -20,8 +20,7 @@ public class Scene5Boat_collider2D : BaseBoatController {
             rig.AddForceAtPosition(transform.right * UserInput.horizontalFactor * acceleration, enginePos.position);
         }
 
-        var tmpModule = waveFX.emission;
-        var tmpAttributes = tmpModule.GetType();
+        var tmpAttributes = typeof(ParticleSystem.EmissionModule);
         var rateProp = tmpAttributes.GetProperty("rateOverTime");
 
 

@@ -23,8 +23,7 @@ public class Scene6Boat : BaseBoatController
             iw.AddForceAtPosition(transform.right * UserInput.horizontalFactor * acceleration, enginePos.position);
         }
         System.Type t;
-        ParticleSystem.EmissionModule emission = waveFX.emission;
-        t = emission.GetType();
+        t = typeof(ParticleSystem.EmissionModule);
         PropertyInfo info = t.GetProperty("rateOverTime");
 
         if (waveFX != null)

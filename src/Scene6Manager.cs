@@ -38,13 +38,14 @@ public class Scene6Manager : BaseSceneManager
     Scene6Boat player;
     LineRenderer _lineRenderer;
     bool isNightWeather;
-    Vector3 moveInterval=new Vector3(-5.72f, 0.8000001f, 0)/ Screen.width;
+    Vector3 moveInterval;
     bool gameoverFlag;
     float tmpX;
 
     float rightOffset;
     void Awake()
     {
+        moveInterval = new Vector3(-5.72f, 0.8000001f, 0) / Screen.width;
         player = playerTransform.GetComponent<Scene6Boat>();
         userInput = GetComponent<UserInput>();
 

@@ -27,7 +27,9 @@ public class ShayuAnimation : MonoBehaviour {
 		m = transform.DOMove (fishPos,time).SetEase (Ease.InQuad);
 		App.MgrTool.YieldMethod (time - 0.2f,delegate {
 			m.Kill();
-			StartAction ();
+			if (HP > 0) {
+				StartAction ();
+			}
 		});
 	}
 
@@ -48,6 +50,7 @@ public class ShayuAnimation : MonoBehaviour {
 	}
 
 	public void StartAction(){
+		StopAction ();
 		GetComponent<BoxCollider> ().enabled = true;
 		direction = (int)transform.localScale.x;
 		float time = Random.Range (loopTimeMin, loopTimeMax);

@@ -43,7 +43,7 @@ public class TitleUIManager : MonoBehaviour
 
     private void Awake()
     {
-        RandomScene(UnityEngine.Random.Range(1, 4));
+        RandomScene(UnityEngine.Random.Range(1, 5));
 
         App.MgrAudio.Play("bgm", true);
     }

@@ -28,7 +28,7 @@ public class TreasureboxCollection : BaseFloatingCollection
 		GameObject selection = e.Selection;
 		if (null != selection)
 		{
-			if (e.Selection.gameObject.name == gameObject.name)
+			if (e.Selection == gameObject)
 			{
 				if (!isCollected)
 				{

@@ -69,6 +69,7 @@ public class UserInput : MonoBehaviour
         else
         {
             atStartZone= true;
+            fingerDown.OnFingerDown -= FingerDown_OnFingerDown;
             fingerDown.OnFingerDown += FingerDown_OnFingerDown;
         }
         isFingerDown = false;

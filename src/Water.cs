@@ -367,9 +367,9 @@ public class Water : MonoBehaviour
         int bufferNum = 6;
         for (int i = 0; i < bufferNum; i++)
         {
-            _NodeYs[i] = (_NodeYs[i] - _Tops[i]) * (i / bufferNum) + _Tops[i];
+            _NodeYs[i] = (_NodeYs[i] - _Tops[i]) * (i / (float)bufferNum) + _Tops[i];
             int lastIndex = m_NodeCount - i - 1;
-            _NodeYs[lastIndex] = (_NodeYs[lastIndex] - _Tops[i]) * (i / bufferNum) + _Tops[i];
+            _NodeYs[lastIndex] = (_NodeYs[lastIndex] - _Tops[i]) * (i / (float)bufferNum) + _Tops[i];
         }
     }
     /// <summary>
@@ -526,6 +526,7 @@ public class Water : MonoBehaviour
                     audioSource.volume = _collider.GetComponent<Rigidbody2D>().velocity.magnitude * 0.05f;
                 }
                 audioSource.Play();
+                Destroy(music, _IntoWaterAudios[index].length);
             }
             m_Rigidbodies.Add(_collider.GetComponent<Rigidbody2D>());
             m_FloatingObjects.Add(floatingObject);

@@ -80,7 +80,7 @@ public class WaterControl : MonoBehaviour
 				else
 				{
 					factor = 2436f / Screen.width;
-					ParticleTarget.transform.position = mPos + Vector3.up * (Mathf.Abs(gesture.Position.y - Screen.height / 3f) / 1000) * 7.5f + Vector3.up * (Mathf.Abs(gesture.Position.x - Screen.width / 2f) / 1000) * 6 + Vector3.right * (Mathf.Abs(gesture.Position.x - Screen.width / 2f) / 1000) * 5 + Vector3.right * (Mathf.Abs((gesture.Position.y - Screen.height / 3f)) / 1000) * 7;
+					ParticleTarget.transform.position = mPos + Vector3.up * (Mathf.Abs(gesture.Position.y - Screen.height / 3f) / 1000) * 7 * factor + Vector3.up * (Mathf.Abs(gesture.Position.x - Screen.width / 2f) / 1000) * 7 * factor + Vector3.right * (Mathf.Abs(gesture.Position.x - Screen.width / 2f) / 1000) * 5 * factor + Vector3.right * (Mathf.Abs((gesture.Position.y - Screen.height / 3f)) / 1000) * 7 * factor;
 				}
 				AimAtTarget();
 

@@ -143,6 +143,7 @@ public class WaterTester : Water2D
 
         if (offsetY < oldOffsetY)
         {
+            oldOffsetY = offsetY;
             return;
         }
 

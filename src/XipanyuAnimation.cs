@@ -77,7 +77,7 @@ public class XipanyuAnimation : MonoBehaviour
                 xipanyuStatus = XipanyuStatus.Forward;
             else if (boat.Speed < -1 && FingerGestures.Touches.Count > 0 && UserInput.horizontalFactor < 0)
                 xipanyuStatus = XipanyuStatus.Back;
-            else if (boat.Speed < 2 || boat.Speed > -2)
+            else if (boat.Speed < 2 && boat.Speed > -2)
                 if (FingerGestures.Touches.Count == 0)
                     xipanyuStatus = XipanyuStatus.Idle;
             if (xipanyuStatus != oldStatus)

@@ -238,13 +238,13 @@ public class HelpersTests : GameTest
             Assert.InRange(smartAt.position.y, -3, 14);
         }
         Assert.True(hid);
-        float left = smartAt.position.x;
+        float at = smartAt.position.x, side = Mathf.Sign(at - cam.position.x);
         cam.position = new Vector3(0, 3, -10);
         Host.Run(2.9f);
-        Assert.Equal(left, smartAt.position.x);
-        Host.Run(0.2f);
+        Assert.Equal(at, smartAt.position.x);
+        for (int n = 0; n < 12 && !smartLook.enabled; n++) Host.Step();
         Assert.True(smartLook.enabled);
-        Assert.Equal(-half, smartAt.position.x, 1);
+        Assert.Equal(side * half, smartAt.position.x, 1);   // back at the edge it was respawned on
     }
 
     [Fact]
@@ -254,6 +254,7 @@ public class HelpersTests : GameTest
         cam.gameObject.SetActive(false);
         CameraFollow follow = cam.gameObject.AddComponent<CameraFollow>();
         follow._MaxXAndY = new Vector2(20, 5); follow._MinXAndY = new Vector2(-20, -5); follow._YOffset = 1;
+        follow._XSmooth = follow._YSmooth = 6;
         Transform boat = follow._Target = new GameObject("Boat").transform;
         boat.position = new Vector3(30, 2, 0);
         cam.gameObject.SetActive(true);
@@ -261,13 +262,16 @@ public class HelpersTests : GameTest
         move.target = boat;
         move.offSet = new Vector3(1, 2, -10);
 
-        Host.Run(1f);
+        Host.Run(3f);
         float edge = 20 - (16f / 9 - 4f / 3) * 5;
         Near(new Vector3(edge, 3, -10), cam.transform.position);
+        // Each frame closes a tenth (smooth 6 at 60 frames a second) of the way to the target and its offset.
         boat.position = new Vector3(-30, -10, 0);
         Host.Step();
-        Near(new Vector3(-edge, -5, -10), cam.transform.position);
+        Near(new Vector3(edge + (-30 - edge) * 0.1f, 3 + (-9 - 3) * 0.1f, -10), cam.transform.position);
         Near(new Vector3(-29, -8, -10), move.transform.position);
+        Host.Run(3f);
+        Near(new Vector3(-edge, -5, -10), cam.transform.position);
     }
 
     [Fact]

@@ -104,10 +104,10 @@ public class ScreensTests : GameTest
     {
         TitleUIManager ui = Title();
         float shift = ui.part1.position.x;
-        int scene = shift == 0 ? 1 : shift == -33.4f ? 2 : 3;
+        int scene = shift == 0 ? 1 : shift == -33.4f ? 2 : shift == -67.1f ? 3 : 4;
         Assert.Contains("bgm", sounds);
         Host.Run(1f);
-        Assert.Equal(new[] { .859f, .573f, .584f }[scene - 1], ui.water.color.g, 3);
+        Assert.Equal(new[] { .859f, .573f, .584f, .639f }[scene - 1], ui.water.color.g, 3);
         for (int i = 0; i < 4; i++) Assert.Equal(i == scene - 1 ? 1f : 0f, ui.sceneBGs[i].color.a, 3);
         Assert.InRange(ui.boat.localPosition.y, -0.1001f, -0.01f);
         TapAt(ui.button);
@@ -278,6 +278,11 @@ public class ScreensTests : GameTest
         Assert.True(Host.QuitCalled);
         Host.QuitCalled = false;
         backType.SetValue(go.GetComponent<QuitApp>(), QuitApp.BackType.Title);
+        Host.Run(0.6f);
+        Assert.Empty(scenes);   // held, the key asks once
+        Host.Key(KeyCode.Escape, false);
+        Host.Step();
+        Host.Key(KeyCode.Escape, true);
         Host.Run(0.6f);
         Assert.False(Host.QuitCalled);
         Assert.Equal(new[] { "title" }, scenes);

@@ -8,6 +8,7 @@ namespace UnityEngine
         static bool s_Held, s_Down, s_Up, s_PendDown, s_PendUp;
         static Vector3 s_Position, s_PendPosition;
         static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> s_KeysDown = new HashSet<KeyCode>();
         static readonly List<KeyValuePair<KeyCode, bool>> s_PendKeys = new List<KeyValuePair<KeyCode, bool>>();
 
         public static Vector3 mousePosition { get { return s_Position; } }
@@ -18,13 +19,14 @@ namespace UnityEngine
 
         public static bool GetMouseButtonUp(int button) { return button == 0 && s_Up; }
 
-        public static bool GetKey(KeyCode key) { return s_Keys.Contains(key); }
+        public static bool GetKeyDown(KeyCode key) { return s_KeysDown.Contains(key); }
 
         internal static void Reset()
         {
             s_Held = s_Down = s_Up = s_PendDown = s_PendUp = false;
             s_Position = s_PendPosition = Vector3.zero;
             s_Keys.Clear();
+            s_KeysDown.Clear();
             s_PendKeys.Clear();
         }
 
@@ -56,10 +58,11 @@ namespace UnityEngine
                 s_Up = s_Held;
                 s_Held = false;
             }
+            s_KeysDown.Clear();
             foreach (KeyValuePair<KeyCode, bool> k in s_PendKeys)
             {
-                if (k.Value) s_Keys.Add(k.Key);
-                else s_Keys.Remove(k.Key);
+                if (!k.Value) s_Keys.Remove(k.Key);
+                else if (s_Keys.Add(k.Key)) s_KeysDown.Add(k.Key);
             }
             s_PendKeys.Clear();
         }
