@@ -192,6 +192,19 @@ public class AdTests : GameTest, IDisposable
     }
 
     [Fact]
+    public void OnlineWithAFailedListDownloadTheButtonOpensNoView()
+    {
+        m_Server.Files.Remove("ad.txt");
+        BuildScene();
+        RunUntil(ButtonReady);
+        Assert.Equal(new[] { "http://us.ads-host.example/ad/ad.txt" }, m_Server.Requests);
+        Tap(ScreenOf(m_Button.transform.position).x, ScreenOf(m_Button.transform.position).y);
+        Host.Step();
+        Assert.Equal(new[] { "button_press" }, sounds);
+        Assert.Null(UnityEngine.Object.FindObjectOfType<AdView>());
+    }
+
+    [Fact]
     public void ApplePayInChinaWithOneAdAfterItsOwnShowsThatAdCentredWithItsChineseImageAndAppleLink()
     {
         App.MgrConfig._ExportType = ExportType.ApplePay;

@@ -63,6 +63,23 @@ public class HelpersBTests : GameTest
         Assert.Equal(0f, bg.transform.position.y, 3);
         Host.Move(at.x - 2000, at.y); Host.Step();
         Assert.Equal(-5f, bg.transform.position.x, 3);
+        Host.Release(); Host.Step();
+
+        // One laid out elsewhere keeps its range around where it stands.
+        Camera.main.transform.position = new Vector3(20, 0, -10);
+        GameObject other = new GameObject("Background2");
+        other.transform.position = new Vector3(20, 0, 0);
+        other.SetActive(false);
+        other.AddComponent<DragRangeObject>()._MoveRange = drag._MoveRange;
+        other.SetActive(true);
+        Host.Step();
+        at = ScreenOf(other.transform.position);
+        Host.Press(at.x, at.y); Host.Step();
+        Host.Move(at.x - 10, at.y); Host.Step();
+        Assert.Equal(20f, other.transform.position.x, 1);
+        Host.Move(at.x - 2000, at.y); Host.Step();
+        Assert.Equal(15f, other.transform.position.x, 3);
+        Host.Release();
     }
 
     [Fact]

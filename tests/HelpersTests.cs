@@ -55,6 +55,8 @@ public class HelpersTests : GameTest
     {
         SpriteAnimation anim = Animated(SpriteAnimation.LastFrameType.Null);
         Assert.Equal(new[] { "fly_01", "fly_02", "fly_03", "fly_01", "fly_02" }, Frames(anim.GetComponent<UISprite>(), 0.5f));
+        anim.Play(false);   // looped backward it wraps from the first frame to the last
+        Assert.Equal(new[] { "fly_02", "fly_01", "fly_03", "fly_02", "fly_01" }, Frames(anim.GetComponent<UISprite>(), 0.5f));
         anim = Animated(SpriteAnimation.LastFrameType.Empty);
         UISprite sprite = anim.GetComponent<UISprite>();
         Assert.Equal(new[] { "fly_01", "fly_02", "fly_03" }, Frames(sprite, 1f));

@@ -288,6 +288,47 @@ public class Level3Tests : GameTest
     }
 
     [Fact]
+    public void ASharkCalledByTwoFishPatrolsOnceAndOnceFedUpStaysOffPatrol()
+    {
+        Build();
+        ShayuAnimation s = sharks[0];
+        Host.Step();
+        // Two floating fish call it: the far one's call ends at 2.2 s, the near one's at 0.8 s with a patrol turning every 3 s.
+        s.MoveToFish(s.transform.position + Vector3.left * 6);
+        Host.Run(0.5f);
+        s.MoveToFish(s.transform.position + Vector3.left);
+        Host.Run(4f);
+        Assert.Equal(1, s.direction);   // the far call's patrol replaced the near one's, so no turn yet
+        s.MoveToFish(s.transform.position + Vector3.left * 6);
+        Host.Run(0.5f);
+        s.MoveToFish(s.transform.position + Vector3.left);
+        Host.Run(0.5f);
+        s.HP = 1;   // two fish eaten before
+        GameObject fish = Sea.Obj("fishPrefab(Clone)", s.transform.position.x, s.transform.position.y);
+        fish.AddComponent<Rigidbody>().useGravity = false;
+        fish.AddComponent<BoxCollider>();
+        Host.Run(2f);   // eaten, then the far call ends while it is leaving
+        Assert.Equal(0, s.HP);
+        Assert.False(s.GetComponent<BoxCollider>().enabled);
+    }
+
+    [Fact]
+    public void ABoatWithNoWaveEffectStillSailsAndSetsItsSecondWave()
+    {
+        GameObject go = Sea.Obj("Boat");
+        go.AddComponent<Rigidbody>().useGravity = false;
+        Scene3Boat b = go.AddComponent<Scene3Boat>();
+        b.enginePos = go.transform;
+        b.luoxuanjiang = Sea.Add<Luoxuanjiang>("Luoxuanjiang", 0, 0, go.transform);
+        b.waveFX2 = Sea.Add<ParticleSystem>("WaveFX2", 0, 0, go.transform);
+        UserInput.horizontalFactor = 1;
+        Host.Run(0.5f);
+        UserInput.horizontalFactor = 0;
+        Assert.True(go.GetComponent<Rigidbody>().velocity.x > 0);
+        Assert.Equal(40f, b.waveFX2.emission.rateOverTime.constant);
+    }
+
+    [Fact]
     public void SteeredByTouchTheBoatKeepsTheWaterlineAndRidesABigWaveAndTheLift()
     {
         Build();

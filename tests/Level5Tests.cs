@@ -242,6 +242,21 @@ public class Level5Tests : GameTest
     }
 
     [Fact]
+    public void ABoatWithNoWaveEffectStillSailsAndSetsItsSecondWave()
+    {
+        root = Root();
+        Scene5Boat b = Add<Scene5Boat>(root, "Boat", 0, 0, typeof(Rigidbody));
+        Fill(b);
+        b.waveFX = null;
+        root.gameObject.SetActive(true);
+        UserInput.horizontalFactor = 1;
+        Host.Run(0.5f);
+        UserInput.horizontalFactor = 0;
+        Assert.True(b.GetComponent<Rigidbody>().velocity.x > 0);
+        Assert.Equal(40f, b.waveFX2.emission.rateOverTime.constant);
+    }
+
+    [Fact]
     public void TheBoat2DSailsOnItsRigidbody2DAndTipsBackWhenItLeavesTheGround()
     {
         root = Root();

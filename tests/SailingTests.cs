@@ -259,6 +259,17 @@ public class SailingTests : GameTest
         Assert.Equal(-1f, UserInput.horizontalFactor);
         Assert.Equal(-4f, UserInput.clampFactor);
         Host.Release();
+        Host.Step();
+
+        // Released out of the zone, a new touch is weighed against the boat where it is now, not where it was.
+        s = ScreenOf(boat.transform.position);
+        Host.Press(s.x + 100, s.y);
+        Host.Step();
+        boat.transform.position += new Vector3(3, 0, 0);
+        float before = UserInput.horizontalFactor;
+        Host.Step();
+        Assert.True(UserInput.horizontalFactor < before);
+        Host.Release();
     }
 
     [Fact]
@@ -312,6 +323,31 @@ public class SailingTests : GameTest
         Assert.Equal(1, boat.collectionFXPos.childCount);
         Host.Run(0.6f);
         Assert.Equal(0, boat.collectionFXPos.childCount);
+    }
+
+    [Fact]
+    public void AfterAHighWaveASmallerOneStillLiftsTheBoat()
+    {
+        BuildBoat();
+        Rigidbody rb = boat.GetComponent<Rigidbody>();
+        rb.drag = 0;
+        boat.exploreForce = 0;
+        GameObject go = new GameObject("Water");
+        go.SetActive(false);
+        BoxCollider box = go.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.size = new Vector3(10, 4, 4);
+        WaterTester water = go.AddComponent<WaterTester>();
+        water.player = boat;
+        water.floatingType = FloatingType.AddForce;
+        water.needDetectWave = true;
+        go.SetActive(true);
+        water.CreateWave(boat.transform.position, 3, 1, false);
+        Host.Run(2f);
+        float v = rb.velocity.y;
+        water.CreateWave(boat.transform.position, 1, 1, false);
+        Host.Run(1f);
+        Assert.NotEqual(v, rb.velocity.y);
     }
 
     [Fact]
