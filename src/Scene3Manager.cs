@@ -414,6 +414,7 @@ public class Scene3Manager : BaseSceneManager
     public void GameEndAct()
     {
         userInput.fingerDown.OnFingerDown -= OnFingerDown_ShootFish;
+        userInput.fingerDown.OnFingerDown -= OnFingerDown_Guide;
         App.MgrTool.YieldMethod(1f, () =>
         {
             ShowEndMovie();

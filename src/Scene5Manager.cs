@@ -436,6 +436,8 @@ public class Scene5Manager : BaseSceneManager
                 userInput.dragRecognizer.OnGesture -= DragRecognizer_Chuifengji;
                 userInput.fingerDown.OnFingerDown -= FingerDown_Chuifengji;
                 userInput.fingerUp.OnFingerUp -= FingerUp_Chuifengji;
+                userInput.fingerDown.OnFingerDown -= FingerDown_Guide;
+                userInput.dragRecognizer.OnGesture -= DragRecognizer_Guide;
                 player.touchFactor = 0;
                 player.StopDetectChuifengji();
                 ChangeBackground(3);

@@ -441,6 +441,7 @@ public class Scene6Manager : BaseSceneManager
             userInput.dragRecognizer.OnGesture -= DragRecognizer_Hook;
             userInput.fingerDown.OnFingerDown -= OnFingerDown_Hook;
             userInput.fingerUp.OnFingerUp -= OnFingerUp_Hook;
+            userInput.dragRecognizer.OnGesture -= DragRecognizer_FingerGuide;
             kaochachuan.GetComponent<CapsuleCollider>().enabled = true;
             kaochachuan.GetComponent<Rigidbody>().isKinematic = false;
             kaochachuan.DOLocalRotate(Vector3.zero, 0.5f);
