@@ -42,20 +42,20 @@ public class BaseBoatController : MonoBehaviour
     private bool isRotate = false;
     private float boatRotateZ = 0;
 
-    protected Rigidbody iw;
+    protected Rigidbody rigid;
 
     public float Speed
     {
         get
         {
             // Signed horizontal velocity; callers compare its absolute value.
-            return iw.velocity.x;
+            return rigid.velocity.x;
         }
     }
 
     protected void Awake()
     {
-        iw = GetComponent<Rigidbody>();
+        rigid = GetComponent<Rigidbody>();
     }
 
     protected void Start ()
@@ -67,14 +67,14 @@ public class BaseBoatController : MonoBehaviour
 
     protected void FixedUpdate()
     {
-        Vector3 velocity = iw.velocity;
+        Vector3 velocity = rigid.velocity;
 
         // Input force stops once |velocity.x| reaches moveSpeed. Other forces can still push it
         // past that.
         if (Mathf.Abs(velocity.x) < moveSpeed && canMove)
         {
             // Applying force at enginePos rather than the centre also tilts the boat.
-            iw.AddForceAtPosition(transform.right * UserInput.horizontalFactor * acceleration, enginePos.position);
+            rigid.AddForceAtPosition(transform.right * UserInput.horizontalFactor * acceleration, enginePos.position);
         }
 
         if (waveFX != null)
@@ -196,7 +196,7 @@ public class BaseBoatController : MonoBehaviour
 
     protected void AddRandomForce()
     {
-        iw.AddForce(Vector3.up * Random.Range(-1f, 1f) * exploreForce);
+        rigid.AddForce(Vector3.up * Random.Range(-1f, 1f) * exploreForce);
     }
 
     public void CreateCollectedFX()

@@ -20,7 +20,6 @@ public class Scene2Boat : BaseBoatController
     public Animator luoxuanjiang;
 
     public bool onSky;
-    Rigidbody rigid { get { return iw; } }
     private bool onBoatFlag = false;
 
     void Start()

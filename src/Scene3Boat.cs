@@ -14,10 +14,10 @@ public class Scene3Boat : BaseBoatController
 
 	private void FixedUpdate()
 	{
-		Vector3 velocity = iw.velocity;
+		Vector3 velocity = rigid.velocity;
 		if (Mathf.Abs(velocity.x) < moveSpeed && canMove)
 		{
-			iw.AddForceAtPosition(base.transform.right * UserInput.horizontalFactor * acceleration, enginePos.position);
+			rigid.AddForceAtPosition(base.transform.right * UserInput.horizontalFactor * acceleration, enginePos.position);
 		}
 		System.Type type = typeof(ParticleSystem.EmissionModule);
 		System.Reflection.PropertyInfo propertyInfo = type.GetProperty("rateOverTime");

@@ -19,9 +19,9 @@ public class Scene4Boat : BaseBoatController {
 
 	protected void FixedUpdate()
 	{
-		Vector3 v3 = iw.velocity;
+		Vector3 v3 = rigid.velocity;
 		if (Mathf.Abs (v3.x) < moveSpeed && canMove) {
-			iw.AddForceAtPosition (transform.right * UserInput.horizontalFactor * acceleration, enginePos.position);
+			rigid.AddForceAtPosition (transform.right * UserInput.horizontalFactor * acceleration, enginePos.position);
 		}
 
 		//modify the emission of the wave bubble fx

@@ -26,8 +26,8 @@ public class Scene5Boat : BaseBoatController {
     public float touchInterval;
 
     private void FixedUpdate() {
-        if (System.Math.Abs(iw.velocity.x) < moveSpeed && canMove) {
-            iw.AddForceAtPosition(transform.right * UserInput.horizontalFactor * acceleration, enginePos.position);
+        if (System.Math.Abs(rigid.velocity.x) < moveSpeed && canMove) {
+            rigid.AddForceAtPosition(transform.right * UserInput.horizontalFactor * acceleration, enginePos.position);
         }
 
         var tmpAttributes = typeof(ParticleSystem.EmissionModule);
@@ -81,12 +81,12 @@ public class Scene5Boat : BaseBoatController {
         if (onSky) {
             if (transform.rotation.eulerAngles.z < 335) {
                 if (transform.rotation.eulerAngles.z > 180) {
-                    iw.AddTorque(Vector3.forward);
+                    rigid.AddTorque(Vector3.forward);
                 }
             }
             if (transform.rotation.eulerAngles.z < 180) {
                 if(transform.rotation.eulerAngles.z>25) {
-                    iw.AddTorque(Vector3.back);
+                    rigid.AddTorque(Vector3.back);
                 }
             }
         }
@@ -156,12 +156,12 @@ public class Scene5Boat : BaseBoatController {
         if(other.transform.name== "Guidao") {
             if (transform.rotation.eulerAngles.z < 335) {
                 if (transform.rotation.eulerAngles.z > 180) {
-                    iw.AddTorque(Vector3.forward);
+                    rigid.AddTorque(Vector3.forward);
                 }
             }
             if (transform.rotation.eulerAngles.z < 180) {
                 if(transform.rotation.eulerAngles.z>35) {
-                    iw.AddTorque(Vector3.back);
+                    rigid.AddTorque(Vector3.back);
                 }
             }
         }

@@ -17,10 +17,10 @@ public class Scene6Boat : BaseBoatController
     void FixedUpdate()
     {
 
-        Vector3 velocity = iw.velocity;
+        Vector3 velocity = rigid.velocity;
         if (Mathf.Abs(velocity.x) < moveSpeed && canMove)
         {
-            iw.AddForceAtPosition(transform.right * UserInput.horizontalFactor * acceleration, enginePos.position);
+            rigid.AddForceAtPosition(transform.right * UserInput.horizontalFactor * acceleration, enginePos.position);
         }
         System.Type t;
         t = typeof(ParticleSystem.EmissionModule);
@@ -100,7 +100,7 @@ public class Scene6Boat : BaseBoatController
     }
     public void ShakeBoatBody()
     {
-        iw.AddForce(Vector3.down * UnityEngine.Random.Range(1f, 3f) * 5);
+        rigid.AddForce(Vector3.down * UnityEngine.Random.Range(1f, 3f) * 5);
     }
 
     public void HookTheBoatFail(float turnBackTime)
