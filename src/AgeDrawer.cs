@@ -23,8 +23,8 @@ public class AgeDrawer : LPDrawParticleSystem
 				this.particles[i].position = partdata[i].Position;
 				// Lower age gives a redder colour. For example, LifeTime 0.5 with scale 1 gives
 				// (1, 0.5, 0.5).
-				float num = partdata[i].LifeTime * this.scale;
-				this.particles[i].color = new Color(1f, num, num);
+				float age = partdata[i].LifeTime * this.scale;
+				this.particles[i].color = new Color(1f, age, age);
 			}
 		}
 		GetComponent<ParticleEmitter>().particles = this.particles;

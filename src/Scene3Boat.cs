@@ -14,58 +14,53 @@ public class Scene3Boat : BaseBoatController
 
 	private void FixedUpdate()
 	{
-		Vector3 velocity = rigid.velocity;
-		if (Mathf.Abs(velocity.x) < moveSpeed && canMove)
+		if (Mathf.Abs(rigid.velocity.x) < moveSpeed && canMove)
 		{
-			rigid.AddForceAtPosition(base.transform.right * UserInput.horizontalFactor * acceleration, enginePos.position);
+			rigid.AddForceAtPosition(transform.right * UserInput.horizontalFactor * acceleration, enginePos.position);
 		}
-		System.Type type = typeof(ParticleSystem.EmissionModule);
-		System.Reflection.PropertyInfo propertyInfo = type.GetProperty("rateOverTime");
-		if ((bool)waveFX)
+		System.Reflection.PropertyInfo propertyInfo = typeof(ParticleSystem.EmissionModule).GetProperty("rateOverTime");
+		if (waveFX != null)
 		{
-			float num = ((accelerationDirection == 1) ? (Mathf.Abs(UserInput.clampFactor) * (float)particleEmissionAmount / 4f) : 0f);
+			float rate = accelerationDirection == 1 ? Mathf.Abs(UserInput.clampFactor) * particleEmissionAmount / 4f : 0f;
 			if (!canMove)
 			{
-				num = 0f;
+				rate = 0f;
 			}
 			if (enterWater)
 			{
-				num = particleEmissionAmount;
+				rate = particleEmissionAmount;
 			}
 			if (reduceTheWaveBubble)
 			{
-				num = Mathf.Lerp(waveFX.emission.rateOverTime.constant, 0f, 0.05f);
+				rate = Mathf.Lerp(waveFX.emission.rateOverTime.constant, 0f, 0.05f);
 			}
-			if (num < 10f)
+			if (rate < 10f)
 			{
-				num = 0f;
+				rate = 0f;
 			}
-			ParticleSystem.MinMaxCurve value = new ParticleSystem.MinMaxCurve(num);
-			propertyInfo.SetValue(waveFX.emission, value, null);
+			propertyInfo.SetValue(waveFX.emission, new ParticleSystem.MinMaxCurve(rate), null);
 		}
-		if ((bool)waveFX2)
+		if (waveFX2 != null)
 		{
-			float num2 = ((accelerationDirection == 1) ? (Mathf.Abs(UserInput.horizontalFactor) * 40f) : 0f);
+			float rate = accelerationDirection == 1 ? Mathf.Abs(UserInput.horizontalFactor) * 40f : 0f;
 			if (!canMove)
 			{
-				num2 = 0f;
+				rate = 0f;
 			}
 			if (enterWater)
 			{
-				num2 = 40f;
+				rate = 40f;
 			}
-			ParticleSystem.MinMaxCurve value2 = new ParticleSystem.MinMaxCurve(num2);
-			propertyInfo.SetValue(waveFX2.emission, value2, null);
+			propertyInfo.SetValue(waveFX2.emission, new ParticleSystem.MinMaxCurve(rate), null);
 		}
-		if ((bool)smokeFX)
+		if (smokeFX != null)
 		{
-			float num3 = ((accelerationDirection == 1) ? (Mathf.Abs(UserInput.horizontalFactor) * 7f + 3f) : 0f);
+			float rate = accelerationDirection == 1 ? Mathf.Abs(UserInput.horizontalFactor) * 7f + 3f : 0f;
 			if (!canMove)
 			{
-				num3 = 0f;
+				rate = 0f;
 			}
-			ParticleSystem.MinMaxCurve value3 = new ParticleSystem.MinMaxCurve(num3);
-			propertyInfo.SetValue(smokeFX.emission, value3, null);
+			propertyInfo.SetValue(smokeFX.emission, new ParticleSystem.MinMaxCurve(rate), null);
 		}
 		if (canMove)
 		{
@@ -81,11 +76,10 @@ public class Scene3Boat : BaseBoatController
 		}
 		if (alwaysCreateWave)
 		{
-			ParticleSystem.MinMaxCurve value4 = new ParticleSystem.MinMaxCurve(40f);
-			propertyInfo.SetValue(waveFX.emission, value4, null);
+			propertyInfo.SetValue(waveFX.emission, new ParticleSystem.MinMaxCurve(40f), null);
 			luoxuanjiang.rotateSpeedRate = 1f + UserInput.horizontalFactor * 0.5f;
 		}
-		if (!(Mathf.Abs(UserInput.horizontalFactor) > 0.1f) || !(Mathf.Abs(UserInput.horizontalFactor) < 1f))
+		if (Mathf.Abs(UserInput.horizontalFactor) <= 0.1f || Mathf.Abs(UserInput.horizontalFactor) >= 1f)
 		{
 			if (Mathf.Abs(UserInput.horizontalFactor) < 0.1f)
 			{

@@ -20,14 +20,14 @@ public class Scene3Fish : MonoBehaviour
 
 	private IEnumerator FindShark()
 	{
-		while (!calledShark && base.gameObject.activeInHierarchy)
+		while (!calledShark && gameObject.activeInHierarchy)
 		{
-			Collider[] array = Physics.OverlapSphere(base.transform.position, 5f);
-			for (int i = 0; i < array.Length; i++)
+			Collider[] colliders = Physics.OverlapSphere(transform.position, 5f);
+			for (int i = 0; i < colliders.Length; i++)
 			{
-				if (array[i].gameObject.name == "Shayu")
+				if (colliders[i].gameObject.name == "Shayu")
 				{
-					target = array[i].GetComponent<ShayuAnimation>();
+					target = colliders[i].GetComponent<ShayuAnimation>();
 					StartCoroutine(LetShayuMove());
 					calledShark = true;
 					yield break;
@@ -39,11 +39,11 @@ public class Scene3Fish : MonoBehaviour
 
 	private IEnumerator LetShayuMove()
 	{
-		while (Mathf.Abs(target.transform.position.y - base.transform.position.y) < 3f)
+		while (Mathf.Abs(target.transform.position.y - transform.position.y) < 3f)
 		{
-			if ((base.transform.position.x < target.transform.position.x && target.GetComponent<ShayuAnimation>().direction == 1) || (base.transform.position.x > target.transform.position.x && target.GetComponent<ShayuAnimation>().direction == -1))
+			if ((transform.position.x < target.transform.position.x && target.direction == 1) || (transform.position.x > target.transform.position.x && target.direction == -1))
 			{
-				target.GetComponent<ShayuAnimation>().MoveToFish(base.transform.position + new Vector3(0f, 1f));
+				target.MoveToFish(transform.position + new Vector3(0f, 1f));
 				break;
 			}
 			yield return null;
@@ -52,9 +52,8 @@ public class Scene3Fish : MonoBehaviour
 
 	public void MakeFloating()
 	{
-		Rigidbody component = GetComponent<Rigidbody>();
-		component.isKinematic = true;
-		base.transform.DOLocalMoveY(0.35f, 2f).SetLoops(-1, LoopType.Yoyo).SetRelative()
+		GetComponent<Rigidbody>().isKinematic = true;
+		transform.DOLocalMoveY(0.35f, 2f).SetLoops(-1, LoopType.Yoyo).SetRelative()
 			.SetEase(Ease.OutSine);
 		StartCoroutine(FindShark());
 	}
