@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 using static ScreensTests;
 
-// Rating prompt, no-network dialog, unlock check and analytics (issue 12).
+// Rating prompt, no-network dialog, unlock check and analytics.
 public class RateTests : GameTest
 {
     // The rating prompt as its prefab holds it: OK hidden, one talking animation per language.

@@ -2,7 +2,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Title screen, level menu, home button and back key (issue 3).
+// Title screen, level menu, home button and back key.
 public class ScreensTests : GameTest
 {
     internal static GameObject Make(string name, Transform parent = null, float x = 0, float y = 0)
